@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.Data.SqlClient;
+using System.Data.Odbc;
 using System.Configuration;
 
 namespace Datos
@@ -8,7 +9,10 @@ namespace Datos
     public class Conexion
     {
         private static Conexion conexion;
-        private Conexion() { }
+        public Conexion() { }
+
+        // Conexion ODBC de las clases del restaurante (Dalmacen, Dempleados, ...)
+        public OdbcConnection cn = new OdbcConnection(ConfigurationManager.ConnectionStrings["Restaurante"]?.ConnectionString);
 
         public static Conexion getInstance()
         {

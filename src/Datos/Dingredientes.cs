@@ -24,7 +24,7 @@ namespace Datos
                 try
                 {
 
-                    OdbcCommand comando = new OdbcCommand("{ call ingredientes (?,?,?)}", Con.cn);
+                    OdbcCommand comando = new OdbcCommand("{call ingredientes (?,?,?)}", Con.cn);
                     comando.CommandType = CommandType.StoredProcedure;
 
                     comando.Parameters.AddWithValue("@a", 3);
