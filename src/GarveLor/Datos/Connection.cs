@@ -1,3 +1,4 @@
+using System.Configuration;
 using System.Data.SqlClient;
 
 namespace GarveLor.Dapper
@@ -18,7 +19,7 @@ namespace GarveLor.Dapper
         public SqlConnection Conectar()
         {
             SqlConnection conexion = new SqlConnection();
-            conexion.ConnectionString = "Data Source=203.0.113.10, 14331;Initial Catalog=ejemplo_proyectofinal;Integrated Security=False;User ID=ejemplo_final;password=<password>;Connect Timeout=15;Encrypt=False;Packet Size=4096";
+            conexion.ConnectionString = ConfigurationManager.ConnectionStrings["GarveLor"].ConnectionString;
 
             return conexion;
         }
