@@ -33,21 +33,35 @@ namespace SqlServerStandIn
                 while ((cuerpo = Leer(out tipo)) != null)
                 {
                     var r = new Lector(cuerpo);
-                    switch (tipo)
+                    try
                     {
-                        case 0x12: Enviar(PreLogin()); break;
-                        case 0x10: Login(r); break;
-                        case 0x01: r.SaltarCabeceras(); Atender(false, r.Ucs2((cuerpo.Length - r.Pos) / 2), true, new List<Parametro>()); break;
-                        case 0x03: Rpc(r); break;
-                        case 0x0E: Transaccion(r); break;
-                        case 0x06: Enviar(new Escritor().Done(0xFD, 0x20, 0, 0)); break;
-                        default: Enviar(new Escritor().Done(0xFD, 0, 0, 0)); break;
+                        Atender(tipo, r);
+                    }
+                    catch (Exception e) when (!(e is IOException || e is ObjectDisposedException))
+                    {
+                        var error = new Escritor();
+                        error.Error(50000, "SQL Server stand-in: " + e.Message, "");
+                        Enviar(error.Done(0xFD, 0x02, 0, 0));
                     }
                 }
             }
             catch (IOException) { }
             catch (ObjectDisposedException) { }
             finally { cliente.Close(); }
+        }
+
+        void Atender(byte tipo, Lector r)
+        {
+            switch (tipo)
+            {
+                case 0x12: Enviar(PreLogin()); break;
+                case 0x10: Login(r); break;
+                case 0x01: r.SaltarCabeceras(); Atender(false, r.Ucs2((r.Datos.Length - r.Pos) / 2), true, new List<Parametro>()); break;
+                case 0x03: Rpc(r); break;
+                case 0x0E: Transaccion(r); break;
+                case 0x06: Enviar(new Escritor().Done(0xFD, 0x20, 0, 0)); break;
+                default: Enviar(new Escritor().Done(0xFD, 0, 0, 0)); break;
+            }
         }
 
         /// <summary>One whole message (packets up to the one with EOM), or null when the client closed.</summary>
