@@ -330,6 +330,7 @@ namespace Datos
                         {
                             if (!groupList.ContainsKey(i.Substring(3).ToUpper()))
                                 groupList.Add(i.Substring(3).ToUpper(), i.Substring(3));
+                            break;
                         }
                 }
             }
