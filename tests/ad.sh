@@ -51,6 +51,7 @@ LDIF
     samba-tool group addmembers Personal Docentes $H >/dev/null
     touch "$DIR/listo"
 fi
-[ -f "$DIR/samba.pid" ] && kill "$(cat "$DIR/samba.pid")" 2>/dev/null && sleep 1 || true
-samba -s "$C" -D
-for i in $(seq 50); do (echo > /dev/tcp/127.0.0.1/389) 2>/dev/null && break; sleep 0.2; done
+if ! (echo > /dev/tcp/127.0.0.1/389) 2>/dev/null; then
+    samba -s "$C" -D
+    for i in $(seq 50); do (echo > /dev/tcp/127.0.0.1/389) 2>/dev/null && break; sleep 0.2; done
+fi
