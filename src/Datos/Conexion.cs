@@ -8,7 +8,7 @@ namespace Datos
     public class Conexion
     {
         private static Conexion conexion;
-        private Conexion() { }
+        public Conexion() { }
 
         public static Conexion getInstance()
         {
@@ -71,6 +71,90 @@ namespace Datos
             }
 
             return result;
+        }
+
+        // Helpers of the university classes: connection strings from the encrypted appSettings
+        // (Crypt, Data, Base, Puerto, User, Pwd, each also suffixed with the name: "Can", "Config", "Login").
+        private SqlConnection conexionBD;
+        private SqlCommand comando;
+
+        public static string Cadena
+        {
+            get { return ObtenerCadena(); }
+        }
+
+        public static string ObtenerCadena(string nombre = "")
+        {
+            return ingresoAsistenciaEstudiantes.ObtenerCadena(nombre);
+        }
+
+        // first column of the first row, "" when there is none
+        public static string EjecutarConsult(string sql, string bd)
+        {
+            using (SqlConnection con = new SqlConnection(ObtenerCadena(bd)))
+            using (SqlCommand cmd = new SqlCommand(sql, con))
+            {
+                con.Open();
+                return Convert.ToString(cmd.ExecuteScalar());
+            }
+        }
+
+        public static bool EjecutarSqltBool(string sql, string bd)
+        {
+            try
+            {
+                return EjecutarSqltBoolRetornaError(sql, bd);
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
+
+        public static bool EjecutarSqltBoolRetornaError(string sql, string bd)
+        {
+            using (SqlConnection con = new SqlConnection(ObtenerCadena(bd)))
+            using (SqlCommand cmd = new SqlCommand(sql, con))
+            {
+                con.Open();
+                cmd.ExecuteNonQuery();
+                return true;
+            }
+        }
+
+        public static DataSet DScargarDatos(string sql, string bd)
+        {
+            DataSet ds = new DataSet();
+            new SqlDataAdapter(sql, ObtenerCadena(bd)).Fill(ds);
+            return ds;
+        }
+
+        public void Conectar(string bd)
+        {
+            conexionBD = new SqlConnection(ObtenerCadena(bd));
+            conexionBD.Open();
+        }
+
+        public void CrearComando(string sql)
+        {
+            comando = new SqlCommand(sql, conexionBD);
+        }
+
+        public System.Data.Common.DbDataReader EjecutarConsulta()
+        {
+            return comando.ExecuteReader();
+        }
+
+        public void Desconectar()
+        {
+            conexionBD?.Close();
+        }
+
+        public DataSet TraerDataSetConsulta(string sql, string tabla)
+        {
+            DataSet ds = new DataSet();
+            new SqlDataAdapter(sql, conexionBD).Fill(ds, tabla);
+            return ds;
         }
     }
 }

@@ -4,7 +4,6 @@ using System.Data;
 using System.Data.SqlClient;
 using System.Linq;
 using System.Globalization;
-using Decrypt;
 using System.Configuration;
 namespace Datos
 {

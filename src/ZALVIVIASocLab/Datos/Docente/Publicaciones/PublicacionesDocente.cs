@@ -3,7 +3,6 @@ using System.Data.SqlClient;
 using System.Linq;
 using System.Data;
 using System.Data.SqlTypes;
-using Decrypt.LogicaDesencripta;
 
 namespace Datos.Docente.Publicaciones
 {
