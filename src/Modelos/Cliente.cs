@@ -2,5 +2,261 @@ namespace Modelos
 {
     public class Cliente
     {
+        public string IdGartaTia { get; set; }
+        public string apodo { get; set; }
+        public string numeroDoc { get; set; }
+        public string direccion { get; set; }
+        public string celular { get; set; }
+
+        public class CDR
+        {
+            public string CDRPS { get; set; }
+            public string Apodo { get; set; }
+            public string NombreLinea { get; set; }
+            public double Porcentaje { get; set; }
+            public int IdLineaCDR { get; set; }
+            public int IdLinea { get; set; }
+
+            public class PERIODOCDR
+            {
+                public int IdPeriodo { get; set; }
+                public string FechaInicio { get; set; }
+                public string FechaFin { get; set; }
+                public string Descripcion { get; set; }
+            }
+
+            public class SerieCDR
+            {
+                public int IdSerie { get; set; }
+                public string Serie { get; set; }
+                public string dniCDR { get; set; }
+                public string apodoCDR { get; set; }
+            }
+
+            public class InversionCDR
+            {
+                public int IdInversion { get; set; }
+                public decimal Monto { get; set; }
+                public decimal MontoActual { get; set; }
+                public string DNICDR { get; set; }
+                public string ApodoCDR { get; set; }
+                public string PSCDR { get; set; }
+                public System.DateTime Fecha { get; set; }
+                public int IdInicial { get; set; }
+                public int TipoCompra { get; set; }
+            }
+
+            public class ComisionLineaCDR
+            {
+                public double Comision { get; set; }
+                public double LineaCredito { get; set; }
+                public double AbstencionComision { get; set; }
+                public double AbstencionLineaCredito { get; set; }
+                public int IDPeriodoCDR { get; set; }
+                public string DniCDR { get; set; }
+            }
+
+            public class DiasPedidosLineaCreditoCDR
+            {
+                public int IDDias { get; set; }
+                public string Nombre { get; set; }
+                public bool Estado { get; set; }
+            }
+
+            public class LimiteSD
+            {
+                public int ID_limite { get; set; }
+                public string DNI_CDR { get; set; }
+                public string Apodo { get; set; }
+                public bool Estado { get; set; }
+                public double Limite { get; set; }
+            }
+
+            public class SustraccionInversion
+            {
+                public int ID_sustraccion { get; set; }
+                public string Apodo { get; set; }
+                public string Fecha { get; set; }
+                public string Observacion { get; set; }
+                public double Sustraccion { get; set; }
+                public string DNI_CDR { get; set; }
+            }
+
+            public class ComboTipoCompraCDR
+            {
+                public int IDTipoCompra { get; set; }
+                public string Descripcion { get; set; }
+            }
+
+            public class FechaPedidoComisionCDR
+            {
+                public int ID_Pedido { get; set; }
+                public string FechaInicio { get; set; }
+                public string FechaFin { get; set; }
+            }
+
+            public class SustraccionComisionesLC
+            {
+                public double Monto_Comision { get; set; }
+                public double Monto_LC { get; set; }
+                public int IdPeriodo { get; set; }
+                public int IdPedido { get; set; }
+                public string DniCDR { get; set; }
+                public System.DateTime Fecha { get; set; }
+                public double Monto_General { get; set; }
+                public string Concepto { get; set; }
+                public string Descripcion { get; set; }
+            }
+
+            public class DatosPersonalesCDR
+            {
+                public int IdDatos { get; set; }
+                public string DniCDR { get; set; }
+                public string Nombres { get; set; }
+                public string ApellidoPat { get; set; }
+                public string ApellidoMat { get; set; }
+                public string Documento { get; set; }
+                public string DocExtorno { get; set; }
+                public string RazonExtorno { get; set; }
+                public string DirExtorno { get; set; }
+                public string Apodo { get; set; }
+                public string Direccion { get; set; }
+                public string IdPS { get; set; }
+            }
+
+            public class DatosPagoEfectivoCDR
+            {
+                public int IdDatos { get; set; }
+                public string DniCDR { get; set; }
+                public string CIP { get; set; }
+                public double Monto { get; set; }
+                public string FechaCreacionStr { get; set; }
+                public string FechaExpiracionStr { get; set; }
+                public string EstadoPedido { get; set; }
+                public System.DateTime FechaCreacion { get; set; }
+                public System.DateTime FechaExpiracion { get; set; }
+                public string CodeStatus { get; set; }
+            }
+
+            public class DatosTupayCDR
+            {
+                public int IdSolicitud { get; set; }
+                public string FechaCreacionStr { get; set; }
+                public string FechaExpiracionStr { get; set; }
+                public string Reference { get; set; }
+                public string EstadoPedido { get; set; }
+                public string URL { get; set; }
+                public double Monto { get; set; }
+            }
+
+            public class DatosProcesamientoComprasCDR
+            {
+                public int IdPedido { get; set; }
+                public string DniCDR { get; set; }
+                public string TipoCompra { get; set; }
+                public string CIP { get; set; }
+                public string Reference { get; set; }
+                public double Monto { get; set; }
+                public System.DateTime Fecha { get; set; }
+            }
+
+            public class DatosCompraPE_IDOP
+            {
+                public string FechaPedido { get; set; }
+                public string IdGartaTia { get; set; }
+                public string Direccion { get; set; }
+                public string DocExtorno { get; set; }
+                public string RazonExtorno { get; set; }
+                public string DirExtorno { get; set; }
+            }
+
+            public class StockProductosRegistro
+            {
+                public string cantidad { get; set; }
+                public string UP { get; set; }
+                public string codigo { get; set; }
+            }
+
+            public class ProdMasVendidos_YW
+            {
+                public string Nombre { get; set; }
+                public string Linea { get; set; }
+                public string Uni_Real { get; set; }
+                public string Monto_Real { get; set; }
+                public string Uni_Promo { get; set; }
+                public string Monto_Promo { get; set; }
+                public string Total_Uni { get; set; }
+                public string Total_Monto { get; set; }
+            }
+
+            public class Top50Clientes
+            {
+                public string Nombres { get; set; }
+                public string Paquete { get; set; }
+                public string NumPedidos { get; set; }
+                public string MontoFacturado { get; set; }
+                public string PuntajeAcumulado { get; set; }
+            }
+
+            public class MontosValidacion
+            {
+                public int Id { get; set; }
+                public double Monto { get; set; }
+                public string Descripcion { get; set; }
+            }
+
+            public class Horas_Limite_YW
+            {
+                public int Id { get; set; }
+                public int Horas { get; set; }
+                public string NombreYW { get; set; }
+                public string Msg { get; set; }
+                public string DocumentoYW { get; set; }
+            }
+
+            public class YW_Automatic_Download
+            {
+                public string idGartaTia { get; set; }
+            }
+
+            public class StockCDR
+            {
+                public string DNICDR { get; set; }
+                public string IDProducto { get; set; }
+                public string IDProductoXPais { get; set; }
+                public string IDPS { get; set; }
+                public string Imagen { get; set; }
+                public string CDRPS { get; set; }
+                public string Apodo { get; set; }
+                public string Fila { get; set; }
+                public string NombreProducto { get; set; }
+                public string TipoCompra { get; set; }
+                public string FechaSolicitud { get; set; }
+                public string PDF { get; set; }
+                public string Estado { get; set; }
+                public string Voucher { get; set; }
+                public string IDOP1 { get; set; }
+                public string IDOP2 { get; set; }
+                public string FechaHora { get; set; }
+                public string Pais { get; set; }
+                public int Cantidad { get; set; }
+                public int IdSolicitud { get; set; }
+                public int CantidadReal { get; set; }
+                public int StockInicial { get; set; }
+                public int UnidadesXPrese { get; set; }
+                public bool ControlStock { get; set; }
+                public bool ProdPromo { get; set; }
+                public double PrecioCDR { get; set; }
+                public double MontoTotal { get; set; }
+                public class Reposicion
+                {
+                    public string IdProducto { get; set; }
+                    public string IdProductoXPais { get; set; }
+                    public string IDPS { get; set; }
+                    public int cantidad { get; set; }
+                    public double precioCDR { get; set; }
+                }
+            }
+        }
     }
 }

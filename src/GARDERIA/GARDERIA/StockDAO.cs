@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Modelos;
 using System.Data.SqlClient;
 using System.Data;
-using Modelos.Cliente.CDR;
+using static Modelos.Cliente.CDR;
 
 namespace Datos
 {
