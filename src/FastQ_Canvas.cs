@@ -1,5 +1,4 @@
 using conexion;
-using datos.DataSetCanvasTableAdapters;
 using System.Linq;
 using System.Data;
 

@@ -90,7 +90,7 @@ namespace Datos
             // 
             // sqlConn
             // 
-            this.sqlConn.ConnectionString = "Data Source=10.10.13.20;Initial Catalog=CanvasDataLevel1;Integrated Security=True";
+            this.sqlConn.ConnectionString = global::Datos.Properties.Settings.Default.CanvasDataLevel1ConnectionString;
             this.sqlConn.FireInfoMessageEventOnUserErrors = false;
             // 
             // daNotasParciales

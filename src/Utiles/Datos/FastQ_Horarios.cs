@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Data.SqlClient;
 using System.Linq;
-using dsHorariosTableAdapters;
 using System.Collections;
 using Datos;
 using conexion;
@@ -216,7 +215,6 @@ namespace Datos
                 }
                 horasC++;
             }
-            if (!añadido)
             {
                 HoraSemana dnueva = new HoraSemana(dato);
                 semana.Add(dnueva);
