@@ -1,11 +1,11 @@
 namespace Datos.Properties
 {
-    // Settings of the library, in the form of generated code. The connection string is read from
-    // the program's config, connectionStrings entry "Datos.Properties.Settings.CanvasDataLevel1ConnectionString".
-    [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
-    internal sealed partial class Settings : global::System.Configuration.ApplicationSettingsBase
+    // Settings of the library, as generated code names them. Mono's settings provider does not read
+    // connection-string settings from the config, so the value is read from the program's config,
+    // connectionStrings entry "Datos.Properties.Settings.CanvasDataLevel1ConnectionString".
+    internal sealed partial class Settings
     {
-        private static Settings defaultInstance = ((Settings)(global::System.Configuration.ApplicationSettingsBase.Synchronized(new Settings())));
+        private static Settings defaultInstance = new Settings();
 
         public static Settings Default
         {
@@ -15,14 +15,11 @@ namespace Datos.Properties
             }
         }
 
-        [global::System.Configuration.ApplicationScopedSettingAttribute()]
-        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.Configuration.SpecialSettingAttribute(global::System.Configuration.SpecialSetting.ConnectionString)]
         public string CanvasDataLevel1ConnectionString
         {
             get
             {
-                return ((string)(this["CanvasDataLevel1ConnectionString"]));
+                return global::System.Configuration.ConfigurationManager.ConnectionStrings["Datos.Properties.Settings.CanvasDataLevel1ConnectionString"].ConnectionString;
             }
         }
     }
