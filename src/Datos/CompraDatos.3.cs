@@ -13,7 +13,7 @@ namespace Datos
             SqlConnection db = null;
             try
             {
-                using (db = new SqlConnection("Data Source=203.0.113.10, 14331;Initial Catalog=tienda_db;Integrated Security=False;User ID=YOUR_USER;password=YOUR_PASSWORD;Connect Timeout=15;Encrypt=False;Packet Size=4096"))
+                using (db = new SqlConnection(System.Configuration.ConfigurationManager.ConnectionStrings["TiendaDb"].ConnectionString))
                 {
                     var dParams = new DynamicParameters();
                     dParams.Add("@Ticket", dataDelivery.Ticket);
@@ -45,7 +45,7 @@ namespace Datos
             SqlConnection db = null;
             try
             {
-                using (db = new SqlConnection("Data Source=203.0.113.10, 14331;Initial Catalog=tienda_db;Integrated Security=False;User ID=YOUR_USER;password=YOUR_PASSWORD;Connect Timeout=15;Encrypt=False;Packet Size=4096"))
+                using (db = new SqlConnection(System.Configuration.ConfigurationManager.ConnectionStrings["TiendaDb"].ConnectionString))
                 {
                     var dParams = new DynamicParameters();
                     dParams.Add("@Ticket", dataDelivery.Ticket);
@@ -78,7 +78,7 @@ namespace Datos
             SqlConnection db = null;
             try
             {
-                using (db = new SqlConnection("Data Source=203.0.113.10, 14331;Initial Catalog=tienda_db;Integrated Security=False;User ID=YOUR_USER;password=YOUR_PASSWORD;Connect Timeout=15;Encrypt=False;Packet Size=4096"))
+                using (db = new SqlConnection(System.Configuration.ConfigurationManager.ConnectionStrings["TiendaDb"].ConnectionString))
                 {
                     var dParams = new DynamicParameters();
                     dParams.Add("@Ticket", ticket);
@@ -103,7 +103,7 @@ namespace Datos
             SqlConnection db = null;
             try
             {
-                using (db = new SqlConnection("Data Source=203.0.113.10, 14331;Initial Catalog=tienda_db;Integrated Security=False;User ID=YOUR_USER;password=YOUR_PASSWORD;Connect Timeout=15;Encrypt=False;Packet Size=4096"))
+                using (db = new SqlConnection(System.Configuration.ConfigurationManager.ConnectionStrings["TiendaDb"].ConnectionString))
                 {
                     var dParams = new DynamicParameters();
                     dParams.Add("@Ticket", ticket);
@@ -127,7 +127,7 @@ namespace Datos
             SqlConnection db = null;
             try
             {
-                using (db = new SqlConnection("Data Source=203.0.113.10, 14331;Initial Catalog=tienda_db;Integrated Security=False;User ID=YOUR_USER;password=YOUR_PASSWORD;Connect Timeout=15;Encrypt=False;Packet Size=4096"))
+                using (db = new SqlConnection(System.Configuration.ConfigurationManager.ConnectionStrings["TiendaDb"].ConnectionString))
                 {
                     var dParams = new DynamicParameters();
                     dParams.Add("@Ticket", ticket);

@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
 using System.Data;
-using Modelos.Cliente;
+using static Modelos.Cliente;
 
 namespace Datos
 {

@@ -3,8 +3,8 @@ using System;
 using System.Data;
 using System.Data.SqlClient;
 using System.Collections.Generic;
-using Modelos.Compra;
-using Modelos.Cliente;
+using static Modelos.Compra;
+using static Modelos.Cliente;
 
 namespace Datos
 {

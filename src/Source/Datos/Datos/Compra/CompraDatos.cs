@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
 using Modelos;
-using Modelos.Compra;
+using static Modelos.Compra;
 using Dapper;
 
 

@@ -1,0 +1,8 @@
+namespace Modelos
+{
+    public class HoraCantidad
+    {
+        public string fecha { get; set; }
+        public string cantidad { get; set; }
+    }
+}
