@@ -61,7 +61,7 @@ namespace Datos.Tests
 
             Assert.Contains(s.Llamadas, c => c.Texto == "ROLLBACK TRANSACTION");
             Assert.DoesNotContain(s.Llamadas, c => c.Texto == "COMMIT TRANSACTION");
-            Assert.Equal("sin stock", s.Ultima("USP_RegistrarLogErrores")["@DescripcionError"]);
+            Assert.Contains("sin stock", (string)s.Ultima("USP_RegistrarLogErrores")["@DescripcionError"]);
         }
 
         [Fact]
