@@ -3688,7 +3688,7 @@ namespace Datos
             PuntosComisiones.ComisionNuevoPlan result = null;
             try
             {
-                string CADENA = "Data Source=203.0.113.10, 14331;Initial Catalog=example_db;Integrated Security=False;User ID=<db-user>;password=<db-password>;Connect Timeout=15;Encrypt=False;Packet Size=4096";
+                string CADENA = System.Configuration.ConfigurationManager.ConnectionStrings["NuevoPlan"].ConnectionString;
                 using (SqlConnection cn = new SqlConnection(CADENA))
                 {
                     DynamicParameters parameter = new DynamicParameters();
@@ -3708,7 +3708,7 @@ namespace Datos
             PuntosComisiones.ComisionBonoAfilia result = null;
             try
             {
-                string CADENA = "Data Source=203.0.113.10, 14331;Initial Catalog=example_db;Integrated Security=False;User ID=<db-user>;password=<db-password>;Connect Timeout=15;Encrypt=False;Packet Size=4096";
+                string CADENA = System.Configuration.ConfigurationManager.ConnectionStrings["NuevoPlan"].ConnectionString;
                 using (SqlConnection cn = new SqlConnection(CADENA))
                 {
                     DynamicParameters parameter = new DynamicParameters();
@@ -3728,7 +3728,7 @@ namespace Datos
             PuntosComisiones.ComisionBonoLiderazgo result = null;
             try
             {
-                string CADENA = "Data Source=203.0.113.10, 14331;Initial Catalog=example_db;Integrated Security=False;User ID=<db-user>;password=<db-password>;Connect Timeout=15;Encrypt=False;Packet Size=4096";
+                string CADENA = System.Configuration.ConfigurationManager.ConnectionStrings["NuevoPlan"].ConnectionString;
                 using (SqlConnection cn = new SqlConnection(CADENA))
                 {
                     DynamicParameters parameter = new DynamicParameters();
@@ -3748,7 +3748,7 @@ namespace Datos
             PuntosComisiones.ComisionBonoGeneracion result = null;
             try
             {
-                string CADENA = "Data Source=203.0.113.10, 14331;Initial Catalog=example_db;Integrated Security=False;User ID=<db-user>;password=<db-password>;Connect Timeout=15;Encrypt=False;Packet Size=4096";
+                string CADENA = System.Configuration.ConfigurationManager.ConnectionStrings["NuevoPlan"].ConnectionString;
                 using (SqlConnection cn = new SqlConnection(CADENA))
                 {
                     DynamicParameters parameter = new DynamicParameters();
@@ -3768,7 +3768,7 @@ namespace Datos
             PuntosComisiones.ComisionBonoSuperGeneracion result = null;
             try
             {
-                string CADENA = "Data Source=203.0.113.10, 14331;Initial Catalog=example_db;Integrated Security=False;User ID=<db-user>;password=<db-password>;Connect Timeout=15;Encrypt=False;Packet Size=4096";
+                string CADENA = System.Configuration.ConfigurationManager.ConnectionStrings["NuevoPlan"].ConnectionString;
                 using (SqlConnection cn = new SqlConnection(CADENA))
                 {
                     DynamicParameters parameter = new DynamicParameters();

@@ -1,0 +1,7 @@
+namespace Modelos
+{
+    public class CalculoPuntos
+    {
+        public string UPLINE { get; set; }
+    }
+}

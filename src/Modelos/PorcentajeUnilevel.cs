@@ -1,0 +1,7 @@
+namespace Modelos
+{
+    public class PorcentajeUnilevel
+    {
+        public double porcentaje { get; set; }
+    }
+}
