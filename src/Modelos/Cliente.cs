@@ -285,5 +285,8 @@ namespace Modelos
             public string Tipo_Pago { get; set; }
             public double MontoCompra { get; set; }
         }
+        public string numeroDoc { get; set; }
+        public string rango { get; set; }
+        public double PP { get; set; }
     }
 }
