@@ -7,6 +7,8 @@ namespace Modelos
         public string numeroDoc { get; set; }
         public string direccion { get; set; }
         public string celular { get; set; }
+        public string rango { get; set; }
+        public double PP { get; set; }
 
         public class CDR
         {
@@ -257,6 +259,8 @@ namespace Modelos
                     public double precioCDR { get; set; }
                 }
             }
+        }
+
         public class Data_For_Delivery_Calculation
         {
             public string departamento { get; set; }
@@ -285,8 +289,5 @@ namespace Modelos
             public string Tipo_Pago { get; set; }
             public double MontoCompra { get; set; }
         }
-        public string numeroDoc { get; set; }
-        public string rango { get; set; }
-        public double PP { get; set; }
     }
 }
