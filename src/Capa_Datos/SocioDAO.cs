@@ -118,7 +118,7 @@ namespace Datos
 					socio.CantCONRed = Convert.ToInt32(lector["CONSULTOR_RED_TOTAL"]);
 
 					socio.CantSociosRedActivos = Convert.ToInt32(lector["SOCIO_RED_ACTIVO"]);
-					socio.CantCIRedActivos = Convert.ToInt32(lector["CI_RED_NUEVO"]);
+					socio.CantCIRedActivos = Convert.ToInt32(lector["CI_RED_ACTIVO"]);
 					socio.CantCONRedActivos = Convert.ToInt32(lector["CONSULTOR_RED_ACTIVO"]);
 
 					socio.CantNuevosSociosRed = Convert.ToInt32(lector["SOCIO_RED_NUEVO"]);

@@ -1,5 +1,5 @@
 using Modelos;
-using Modelos.Cliente;
+using static Modelos.Cliente;
 using System;
 using System.Collections.Generic;
 using System.Data;

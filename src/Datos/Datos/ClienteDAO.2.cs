@@ -8,7 +8,7 @@ using System.Linq;
 
 namespace Datos
 {
-    public class ClienteDAO
+    public partial class ClienteDAO
     {
         private string errores;
         
@@ -165,7 +165,7 @@ namespace Datos
         public List<String> GetYWDelivery()
         {
             List<String> delivery = new List<String>();
-            string con = "Data Source=203.0.113.10, 14331;Initial Catalog=ventas_db;Integrated Security=False;User ID=<db_user>;password=<db_password>;Connect Timeout=15;Encrypt=False;Packet Size=4096";
+            string con = System.Configuration.ConfigurationManager.ConnectionStrings["ventas_db"].ConnectionString;
             SqlConnection cnx = null;
 
             try

@@ -6,7 +6,7 @@ using System.Data.SqlClient;
 
 namespace Datos
 {
-    public class ClienteDAO
+    public partial class ClienteDAO
     {
         public bool ActualizarDescuentoYPreregistro(string idCliente, string packete)
         {
