@@ -8,7 +8,6 @@ namespace Modelos
         public string nombre { get; set; }
         public bool estado { get; set; }
         public int cantidad { get; set; }
-        public int idPeriodoComision { get; set; }
         public bool visualizar { get; set; }
         public int evaluacionMercadeo { get; set; }
         public int evaluacionBronce { get; set; }
