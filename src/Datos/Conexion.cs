@@ -103,6 +103,26 @@ namespace Datos
             }
         }
 
+        // the first row's columns as strings (every column the query selects)
+        public static string[] EjecutarArrString21(string sql, string bd)
+        {
+            using (SqlConnection con = new SqlConnection(ObtenerCadena(bd)))
+            using (SqlCommand cmd = new SqlCommand(sql, con))
+            {
+                con.Open();
+                using (SqlDataReader reader = cmd.ExecuteReader())
+                {
+                    string[] arr = new string[reader.FieldCount];
+                    if (reader.Read())
+                    {
+                        for (int i = 0; i < reader.FieldCount; i++)
+                            arr[i] = Convert.ToString(reader[i]);
+                    }
+                    return arr;
+                }
+            }
+        }
+
         public static bool EjecutarSqltBool(string sql, string bd)
         {
             try
