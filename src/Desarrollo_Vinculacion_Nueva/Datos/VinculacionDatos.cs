@@ -958,7 +958,7 @@ and pp.pi_tipoProy = 1 and pp.doc_codigo =  " + codDocente + "  order by pi_tema
             string codGasto = Conexion.EjecutarConsult(query, "");
             string queryCatalogoDetalle="";
             if (String.IsNullOrWhiteSpace(codGasto))
-                queryCatalogoDetalle = "select det_cat_codigo, det_cat_nombre,det_cat_codigo_alterno,ROW_NUMBER() OVER(ORDER BY det_cat_codigo ASC) as numero,'' as ga_detalle, '0' as vga_AporteZALVIVIA , '0' as vga_AporteAutogs from catalogo_detalle where cat_codigo = " + codCategoria + "  order by det_cat_codigo";
+                queryCatalogoDetalle = "select det_cat_codigo, det_cat_nombre,det_cat_codigo_alterno,ROW_NUMBER() OVER(ORDER BY det_cat_codigo ASC) as numero,'' as vga_detalle, '0' as vga_AporteZALVIVIA , '0' as vga_AporteAutogs from catalogo_detalle where cat_codigo = " + codCategoria + "  order by det_cat_codigo";
             else
                 queryCatalogoDetalle = @"select distinct cd.det_cat_codigo,det_cat_codigo_alterno,ROW_NUMBER() OVER(ORDER BY det_cat_codigo ASC) as numero,det_cat_nombre,pg.vga_detalle, pg.vga_AporteZALVIVIA,pg.vga_AporteAutogs 
                         from 
