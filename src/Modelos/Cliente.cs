@@ -2,6 +2,11 @@ namespace Modelos
 {
     public class Cliente
     {
+        public string IdGartaTia { get; set; }
+        public string apodo { get; set; }
+        public string numeroDoc { get; set; }
+        public string direccion { get; set; }
+        public string celular { get; set; }
         public string idCliente { get; set; }
         public string idClienteUpline { get; set; }
         public string upline { get; set; }
@@ -94,22 +99,6 @@ namespace Modelos
             public string Numero { get; set; }
             public string Mensaje { get; set; }
         }
-
-        public class Data_For_Delivery_Calculation
-        {
-            public string departamento { get; set; }
-            public string provincia { get; set; }
-            public string distrito { get; set; }
-            public string direccion { get; set; }
-        }
-
-        public string IdGartaTia { get; set; }
-        public string apodo { get; set; }
-        public string numeroDoc { get; set; }
-        public string direccion { get; set; }
-        public string celular { get; set; }
-        public string rango { get; set; }
-        public double PP { get; set; }
 
         public class CDR
         {

@@ -18,7 +18,6 @@ namespace Modelos
         public double COMCI { get; set; }
         public double COMCON { get; set; }
         public double COMESCO { get; set; }
-        public double COMMERCA { get; set; }
         public double COMMATRI { get; set; }
         public double NIVEL1 { get; set; }
         public double NIVEL2 { get; set; }
