@@ -112,13 +112,13 @@ namespace Datos
                 conn.Open();
                 cmd_comando.Connection = conn;
                 cmd_comando.CommandText = sentencia;
-                dr = cmd_comando.ExecuteReader();
-                conn.Close();
+                dr = cmd_comando.ExecuteReader(CommandBehavior.CloseConnection);
                 return dr;
             }
-            finally
+            catch
             {
                 if (conn != null) conn.Dispose();
+                throw;
             }
         }
         public static string Hora()
