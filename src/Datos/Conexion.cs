@@ -77,8 +77,8 @@ namespace Datos
             return result;
         }
 
-        // Helpers of the university classes: connection strings from the encrypted appSettings
-        // (Crypt, Data, Base, Puerto, User, Pwd, each also suffixed with the name: "Can", "Config", "Login").
+        // Ayudas de las clases de la universidad: cadenas de conexion desde los appSettings cifrados
+        // (Crypt, Data, Base, Puerto, User, Pwd, tambien con el nombre como sufijo: "Can", "Config", "Login").
         private SqlConnection conexionBD;
         private SqlCommand comando;
 
@@ -92,7 +92,7 @@ namespace Datos
             return ingresoAsistenciaEstudiantes.ObtenerCadena(nombre);
         }
 
-        // first column of the first row, "" when there is none
+        // primera columna de la primera fila, "" si no hay
         public static string EjecutarConsult(string sql, string bd)
         {
             using (SqlConnection con = new SqlConnection(ObtenerCadena(bd)))
@@ -103,7 +103,7 @@ namespace Datos
             }
         }
 
-        // the first row's columns as strings (every column the query selects)
+        // las columnas de la primera fila como texto (todas las que trae la consulta)
         public static string[] EjecutarArrString21(string sql, string bd)
         {
             using (SqlConnection con = new SqlConnection(ObtenerCadena(bd)))
