@@ -61,6 +61,7 @@ namespace Datos.Tests
             };
             s.Responder("SP_HORA_CERO").Tabla(Ayuda.Tabla(Cero(1, 7, 20, "A"), Cero(1, 7, 5, "B"), Cero(2, 8, 25, "A")));
             s.Responder("SP_HorarioCurso").Tabla(Ayuda.Tabla(Hora(3, 4, 10, "Aula 101")));
+            s.Responder("SP_EstudiantesXCurso").Tabla(Ayuda.Tabla(new { Estudiantes = 35 }));
 
             var r = FastQ_Horarios.LeerHoraCero(12m);
 
@@ -69,7 +70,11 @@ namespace Datos.Tests
             var horario = (HoraSemana)Assert.Single((ArrayList)r[1]);
             Assert.Equal("10:00 - 11:00", horario.Semana[0]);
             Assert.Equal("Aula 101", horario.Semana[3]);
-            Assert.Equal(0, r[2]);
+            Assert.Equal(35, r[2]);
+            // ccHorarios reads the three procedures for the course inside a transaction that it rolls back
+            foreach (var sp in new[] { "SP_HORA_CERO", "SP_EstudiantesXCurso", "SP_HorarioCurso" })
+                Assert.Equal(12m, s.Ultima(sp)["@MxPar"]);
+            Assert.Contains(s.Llamadas, c => c.Texto == "ROLLBACK TRANSACTION");
         }
 
         [Fact]

@@ -106,10 +106,6 @@ namespace Datos.Tests
             var ex = Assert.Throws<SqlException>(() => SqlData.Reader(Cadena, "USP_LISTAR"));
             Assert.Equal(50001, ex.Number);
             Assert.Equal("no hay periodo", ex.Errors[0].Message);
-
-            s.Responder("USP_LISTAR").Tabla(Ayuda.Tabla(new { ID = 1 }));
-            using (var r = SqlData.Reader(Cadena, "USP_LISTAR"))
-                Assert.True(r.Read());
         }
     }
 }

@@ -55,26 +55,6 @@ namespace Datos.Tests
         }
 
         [Fact]
-        public void Lee_el_horario_de_un_curso_en_una_transaccion_que_deshace()
-        {
-            var s = Servidor.Nuevo();
-            var hoy = new DateTime(1900, 1, 1);
-            s.Responder("SP_HORA_CERO").Tabla(Ayuda.Tabla(new
-            {
-                dia_codigo = 1m, shor_codigo = 1m, shor_hora = 1m, dia_nombre = "Lunes",
-                hor_hora_ini = hoy.AddHours(7), hor_hora_fin = hoy.AddHours(8), tipo_horario = "T", estudiantes = 20
-            }));
-            s.Responder("SP_EstudiantesXCurso").Tabla(Ayuda.Tabla(new { Estudiantes = 35 }));
-
-            var r = FastQ_Horarios.LeerHoraCero(12m);
-
-            Assert.Equal(35, r[2]);
-            foreach (var sp in new[] { "SP_HORA_CERO", "SP_EstudiantesXCurso", "SP_HorarioCurso" })
-                Assert.Equal(12m, s.Ultima(sp)["@MxPar"]);
-            Assert.Contains(s.Llamadas, c => c.Texto == "ROLLBACK TRANSACTION");
-        }
-
-        [Fact]
         public void Busca_aulas_libres_con_sus_puestos()
         {
             var s = Servidor.Nuevo();
