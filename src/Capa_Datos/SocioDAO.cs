@@ -39,7 +39,7 @@ namespace Datos
 				comando = new SqlCommand("USP_ListarUpLine", conexion);
 
 				comando.CommandType = CommandType.StoredProcedure;
-				comando.Parameters.AddWithValue("@numeroDoc", "0");
+				comando.Parameters.AddWithValue("@numeroDoc", numDocumento);
 
 				lector = null;
 				conexion.Open();

@@ -13,6 +13,7 @@ namespace Datos.Tests
 
             Assert.Contains("values(1,42,convert(date,'03/03/2025',103),convert(date,'07/03/2025',103),1,1,2)", s.Ultima("insert into cumplimiento_parametrizacionSemanal").Texto);
             Assert.Contains("where plec_codigo = 42 and cxsem_corte = 2 order by", ConsultasCumpDocente.cargarSemanas("42", "2"));
+            Assert.Contains("cd.det_cat_codigo_alterno = cp.det_cat_codigo_alterno),'SEMANA ','')", ConsultasCumpDocente.cargarSemanas("42", "2"));
         }
 
         [Fact]
@@ -47,10 +48,14 @@ namespace Datos.Tests
             s.Responder("as Porcentaje").Tabla(Ayuda.Tabla(new { Porcentaje = 87.5m }));
 
             Assert.Equal(87.5, ConsultasCumpDocente.obtenerCumplimintoDocente("33|1"));
+            Assert.False(ConsultasCumpDocente.cargarCumplimientoIngresado("33|1"));
+            s.Responder("select cxdnd_codigo").Tabla(Ayuda.Tabla(new { cxdnd_codigo = 5 }));
+            Assert.True(ConsultasCumpDocente.cargarCumplimientoIngresado("33|1"));
             Assert.True(ConsultasCumpDocente.insertarCabeceraDetalle("33|1|10|87,5|120,25|100"));
 
             Assert.Contains("mxdoc_codigo = 33 and cps.cxsem_corte = 1", s.Ultima("as Porcentaje").Texto);
             Assert.Contains("where mxdoc_codigo = 33 and cxdnd_corte = 1", s.Ultima("delete cumplimiento_detalle_nomina_docente").Texto);
+            Assert.Contains("where mxdoc_codigo = 33 and cxdnd_corte = 1", s.Ultima("select cxdnd_codigo").Texto);
             Assert.Contains("values (33,1,10,87.5,120.25,100)", s.Ultima("insert into cumplimiento_detalle_nomina_docente").Texto);
         }
 

@@ -58,6 +58,11 @@ namespace Datos.Tests
             Assert.All(pp, c => Assert.Equal("P0000042", c["@IDPRODUCTO"]));
             Assert.Equal(new object[] { "TE VERDE", "TE ROJO" }, pp.Select(c => c["@NOMBRE"]));
             Assert.Equal(true, pp[0]["@PROD_PROMO"]);
+
+            s.Responder("USP_REGISTROPRODUCTOPP").Filas(1);
+            paises[0].IdProducto = "P0000042";
+            Assert.True(Dao.RegistroProductoPais(paises.Take(1).ToList()));
+            Assert.Equal(true, s.Ultima("USP_REGISTROPRODUCTOPP")["@PROD_PROMO"]);
         }
 
         [Fact]

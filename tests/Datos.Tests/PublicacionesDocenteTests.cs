@@ -45,9 +45,11 @@ namespace Datos.Tests
 
             Assert.True(PublicacionesDocente.insertarDocenteTablaDocXPub("15", "999", "3", "1"));
             Assert.Equal(2, PublicacionesDocente.validarIngresoDocente("42"));
+            PublicacionesDocente.ModificarEscuelaInvestigador("7", "15");
 
             Assert.Contains("values(15,999,3,1)", s.Ultima("insert into publicacion_docentes").Texto);
             Assert.Contains("where pub_codigo = 42", s.Ultima("select count(pxdoc_codigo)").Texto);
+            Assert.Contains("set pxdoc_escuela = 7 where doc_codigo = 15 and pub_codigo = 999", s.Ultima("update publicacion_docentes").Texto);
             Assert.Contains("pub_codigo =42 union", PublicacionesDocente.cargarDocentesActualizar("42"));
             Assert.Contains("like '%PEREZ%ANA%'", PublicacionesDocente.ConsultarDocente("PEREZ ANA"));
         }

@@ -16,7 +16,7 @@ namespace Datos.Tests
             s.Responder("USP_ListarUpLine").Tabla(Ayuda.Tabla(new { NumeroDoc = "0102", Nombre = "Ana Paz" }));
             var u = Assert.Single(dao.ListarUpline("0102"));
             Assert.Equal(("0102", "Ana Paz"), (u.Documento, u.NombreCompleto));
-            Assert.NotNull(s.Ultima("USP_ListarUpLine"));
+            Assert.Equal("0102", s.Ultima("USP_ListarUpLine")["@numeroDoc"]);
         }
 
         [Fact]

@@ -33,6 +33,7 @@ namespace Datos.Tests
 
             Assert.Equal("Sistemas", ds.Tables["ESCUELA"].Rows[0]["ESC_NOMBRE"]);
             Assert.Contains("WHERE MXPAR_CODIGO=12", s.Ultima("FROM MATERIAXPARALELO").Texto);
+            Assert.Equal("Sistemas", ingresoAsistenciaEstudiantes.cargarEncabezadoHorarioReportRep("Encabezado", "12").Tables["Encabezado"].Rows[0]["ESC_NOMBRE"]);
         }
 
         [Fact]

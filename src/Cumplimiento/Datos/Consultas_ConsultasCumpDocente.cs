@@ -25,7 +25,7 @@ case cxsem_dividirSemana when '1' then 'NORMAL' when '2' then 'EXAMEN' end  as S
                             (select det_cat_nombre from catalogo_detalle where cat_codigo = 54 and det_cat_codigo_alterno = cxsem_estado) as Estado,
                             (select det_cat_nombre from catalogo_detalle where cat_codigo = 92 and det_cat_codigo_alterno = cxsem_corte) as Corte,
                             (select plec_nombre from periodo_lectivo pl where pl.plec_codigo = cp.plec_codigo) as PeriodoLectivo,cxsem_dividirSemana
-                            from cumplimiento_parametrizacionSemanal cp where plec_codigo = " + periodoLectivo + " and cxsem_corte = " + corte + " order by convert(numeric(18,0),replace((select det_cat_nombre from catalogo_detalle cd where cat_codigo = 90 and cd.det_cat_codigo_alterno = 1),'SEMANA ',''))";
+                            from cumplimiento_parametrizacionSemanal cp where plec_codigo = " + periodoLectivo + " and cxsem_corte = " + corte + " order by convert(numeric(18,0),replace((select det_cat_nombre from catalogo_detalle cd where cat_codigo = 90 and cd.det_cat_codigo_alterno = cp.det_cat_codigo_alterno),'SEMANA ',''))";
 
                 return sql;
             }
@@ -281,7 +281,7 @@ public static DataSet ddl_periodoLectivoEvalDocente(string doc_codigo)
                 var returnValue = false;
                 var sql = "select cxdnd_codigo from cumplimiento_detalle_nomina_docente where mxdoc_codigo = " + param[0] + " and cxdnd_corte = " + param[1];
                 result = Conexion.EjecutarConsult(sql,"");
-                
+                returnValue = !string.IsNullOrWhiteSpace(result);
                 return returnValue;
             }
             #endregion

@@ -1332,7 +1332,7 @@ namespace Datos
                                         and ple.plec_estado=1 ";
 
                 con.Conectar("");
-                tab_encbzo = con.TraerDataSetConsulta(Vp_Sql, "EncabezadoLista");
+                tab_encbzo = con.TraerDataSetConsulta(Vp_Sql, nomb_tabla);
 
                 if (con != null)
                     con.Desconectar();

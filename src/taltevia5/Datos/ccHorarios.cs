@@ -387,7 +387,7 @@ namespace Datos
             // 
             // sqlConn
             // 
-            this.sqlConn.ConnectionString = System.Configuration.ConfigurationManager.ConnectionStrings["taltevia"].ConnectionString;
+            this.sqlConn.ConnectionString = "Data Source=(local);Initial Catalog=taltevia;Integrated Security=True";
             this.sqlConn.FireInfoMessageEventOnUserErrors = false;
             // 
             // daGetFacultad

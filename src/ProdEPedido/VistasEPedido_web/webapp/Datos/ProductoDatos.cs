@@ -491,6 +491,7 @@ namespace Datos
                     cmd1.Parameters.AddWithValue("@BENEFICIOS", p.Beneficios);
                     cmd1.Parameters.AddWithValue("@INGREDIENTES", p.Ingredientes);
                     cmd1.Parameters.AddWithValue("@CONSUMO", p.Consumo);
+                    cmd1.Parameters.AddWithValue("@PROD_PROMO", p.Prod_Promo);
                     resultCode = cmd1.ExecuteNonQuery();
                 }
                 if (resultCode > 0)

@@ -394,6 +394,7 @@ namespace Datos.Docente.Publicaciones
         public static void ModificarEscuelaInvestigador(string codEscuela, string codDocente)
         {
             string q = "update publicacion_docentes set pxdoc_escuela = "+codEscuela+" where doc_codigo = "+codDocente+" and pub_codigo = 999";
+            Conexion.EjecutarSqltBoolRetornaError(q, "");
         }
 
         public static DataSet obtenerQuartil()
