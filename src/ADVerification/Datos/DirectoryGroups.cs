@@ -148,11 +148,10 @@ namespace Datos
             if (AdPath == "")
                 throw new ArgumentException("Please, set the Active Directory Path" + Environment.NewLine + "Example: LDAP://[Domain.xx]/OU=[Domain],DC=[xx]");
 
-            DirectoryEntry entry = new DirectoryEntry(this.AdPath, Domain + "\\" + User, password);
-            password = "";
+            DirectoryEntry entry = new DirectoryEntry(this.AdPath);
             DirectorySearcher searcher = new DirectorySearcher(entry)
             {
-                Filter = string.Format("(&(objectClass=user)(sAMAccountName={0}))", EscapeLdapFilter(User))
+                Filter = string.Format("(&(objectClass=user)(sAMAccountName={0}))", EscapeLdapFilter(user))
             };
             searcher.PropertiesToLoad.AddRange(new[] { "sAMAccountName" });
 
@@ -171,6 +170,7 @@ namespace Datos
             SearchResult result = searcher.FindOne();
             DirectoryEntry directoryEntry = result.GetDirectoryEntry();
             directoryEntry.Invoke("SetPassword", new object[] { password });
+            password = "";
             directoryEntry.CommitChanges();
             directoryEntry.Close();
         }
