@@ -65,7 +65,7 @@ namespace Datos
                          break;
                      }
                      mensaje = "Contraseña incorrecta.<br><br>";
-                     break;
+                     continue;
 
                  }
 

@@ -37,6 +37,10 @@ namespace Datos.Tests
             Assert.Empty(Consultas.comprobarEstudianteCc("0102030405", "otra", ref mensaje));
             Assert.Equal("Nombre de usuario o contraseña incorrectos.<br><br>", mensaje);
             Assert.Contains("WHERE ([t0].[cedula] = @p0) AND ([t0].[tipo] = @p1)", s.Ultima("SELECT TOP (1) [t0].[password]").Texto);
+
+            s.Responder("FROM [dbo].[v_DatosLogin]").Tabla(Ayuda.Tabla(new { cedula = "0102030405", tipo = 1, password = "otra" }, new { cedula = "0102030405", tipo = 0, password = "clave" }));
+            Assert.Single(Consultas.comprobarEstudianteCc("0102030405", "clave", ref mensaje));
+            Assert.Equal("ok", mensaje);
         }
     }
 }
