@@ -6,6 +6,7 @@ using System.Data.SqlClient;
 using System.Configuration;
 using System.Data.Common;
 using System.Data.OleDb;
+using System.Globalization;
 using conexion;
 
 namespace Datos
@@ -25,7 +26,7 @@ case cxsem_dividirSemana when '1' then 'NORMAL' when '2' then 'EXAMEN' end  as S
                             (select det_cat_nombre from catalogo_detalle where cat_codigo = 54 and det_cat_codigo_alterno = cxsem_estado) as Estado,
                             (select det_cat_nombre from catalogo_detalle where cat_codigo = 92 and det_cat_codigo_alterno = cxsem_corte) as Corte,
                             (select plec_nombre from periodo_lectivo pl where pl.plec_codigo = cp.plec_codigo) as PeriodoLectivo,cxsem_dividirSemana
-                            from cumplimiento_parametrizacionSemanal cp where plec_codigo = " + periodoLectivo + " and cxsem_corte = " + corte + " order by convert(numeric(18,0),replace((select det_cat_nombre from catalogo_detalle cd where cat_codigo = 90 and cd.det_cat_codigo_alterno = cp.det_cat_codigo_alterno),'SEMANA ',''))";
+                            from cumplimiento_parametrizacionSemanal cp where plec_codigo = " + Num(periodoLectivo) + " and cxsem_corte = " + Num(corte) + " order by convert(numeric(18,0),replace((select det_cat_nombre from catalogo_detalle cd where cat_codigo = 90 and cd.det_cat_codigo_alterno = cp.det_cat_codigo_alterno),'SEMANA ',''))";
 
                 return sql;
             }
@@ -78,7 +79,7 @@ public static DataSet ddl_periodoLectivoEvalDocente(string doc_codigo)
         {
             var strSql = @"SELECT distinct cd.det_cat_codigo_alterno, cd.det_cat_nombre  FROM catalogo_detalle cd
 								inner join cumplimiento_pagoNomina cp on cp.cxpno_corte= cd.det_cat_codigo_alterno 
-								where cd.cat_codigo = " + codCataDet + " and cp.plec_codigo =" + plec_codigo + " and cp.doc_codigo= " + doc_codigo + @" and cp.cxpno_cerrado=1
+								where cd.cat_codigo = " + Num(codCataDet) + " and cp.plec_codigo =" + Num(plec_codigo) + " and cp.doc_codigo= " + Num(doc_codigo) + @" and cp.cxpno_cerrado=1
 								order by cd.det_cat_codigo_alterno ";
             return llenar_ddl(strSql, "");
         }
@@ -105,12 +106,12 @@ public static DataSet ddl_periodoLectivoEvalDocente(string doc_codigo)
             if (!string.IsNullOrWhiteSpace(param[1]))
                 if (!param[1].Equals("Seleccione un valor de la lista"))
                     if (!param[1].Equals("0"))
-                        corte = " and cps.cxsem_corte = " + param[1];
+                        corte = " and cps.cxsem_corte = " + Num(param[1]);
 
             if (!string.IsNullOrWhiteSpace(param[2]))
                 if (!param[2].Equals("Seleccione un valor de la lista"))
                     if (!param[2].Equals("0"))
-                        tipo = " and cps.cxsem_dividirSemana = " + param[2];
+                        tipo = " and cps.cxsem_dividirSemana = " + Num(param[2]);
 
             if (!string.IsNullOrWhiteSpace(param[3]))
                 nombre = " and doc_apellido1 + doc_apellido2+doc_nombre1 + doc_nombre2 like '%" + param[3].Replace("'", "''").Replace(' ', '%') + "%'";
@@ -133,7 +134,7 @@ public static DataSet ddl_periodoLectivoEvalDocente(string doc_codigo)
                             and md.mxdoc_codigo = cds.mxdoc_codigo
                             and csa.cxsac_codigo= cds.cxsac_codigo
                             and cps.cxsem_codigo = csa.cxsem_codigo
-                            and d.doc_codigo="+doc_codigo+" and plec_codigo = " + param[0]+ corte + tipo + nombre+" group by md.mxdoc_codigo,ISNULL(doc_apellido1,'') +' '+ ISNULL(doc_apellido2,'') +' '+ ISNULL(doc_nombre1,'')+' '+ ISNULL(doc_nombre2,''),"+
+                            and d.doc_codigo="+Num(doc_codigo)+" and plec_codigo = " + Num(param[0])+ corte + tipo + nombre+" group by md.mxdoc_codigo,ISNULL(doc_apellido1,'') +' '+ ISNULL(doc_apellido2,'') +' '+ ISNULL(doc_nombre1,'')+' '+ ISNULL(doc_nombre2,''),"+
                             "mat_nombre,par_nombre,cps.cxsem_corte,cds.mxdoc_codigo "+
                             "order by Docente";
             return sql;
@@ -185,7 +186,7 @@ public static DataSet ddl_periodoLectivoEvalDocente(string doc_codigo)
         {
             var param = paramInsert.Split('|');
             var insertSql = "insert into cumplimiento_parametrizacionSemanal (det_cat_codigo_alterno,plec_codigo,cxsem_fechaInicio,cxsem_fechaFin,cxsem_estado,cxsem_dividirSemana,cxsem_corte) " +
-                            "values(" + param[0] + "," + param[1] + ",convert(date,'" + param[2] + "',103),convert(date,'" + param[3] + "',103)," + param[4] + "," + param[5] + "," + param[6] + ")";
+                            "values(" + Num(param[0]) + "," + Num(param[1]) + ",convert(date,'" + param[2].Replace("'", "''") + "',103),convert(date,'" + param[3].Replace("'", "''") + "',103)," + Num(param[4]) + "," + Num(param[5]) + "," + Num(param[6]) + ")";
             return Conexion.EjecutarSqltBoolRetornaError(insertSql, "");
         }
 
@@ -239,14 +240,14 @@ public static DataSet ddl_periodoLectivoEvalDocente(string doc_codigo)
                 var result = "";
                 var param = paramCalculo.Split('|');
                 var sql = @"select 
-                            convert(numeric(18,2),(" + param[2] + ") * mxdoc_valor_hora) as Porcentaje" +
+                            convert(numeric(18,2),(" + Num(param[2]) + ") * mxdoc_valor_hora) as Porcentaje" +
                             " from cumplimiento_docente_Semanal cds, cumplimiento_semanaXactividad csa," +
                             "cumplimiento_parametrizacionSemanal cps,materiaxdocente md" +
                             " where" +
                             " md.mxdoc_codigo = cds.mxdoc_codigo" +
                             " and cds.cxsac_codigo = csa.cxsac_codigo" +
                             " and cps.cxsem_codigo = csa.cxsem_codigo" +
-                            " and md.mxdoc_codigo = " + param[0] + " and cps.cxsem_corte = " + param[1]+
+                            " and md.mxdoc_codigo = " + Num(param[0]) + " and cps.cxsem_corte = " + Num(param[1])+
                             " group by mxdoc_valor_hora";
                 result = Conexion.EjecutarConsult(sql, "");
                 if (string.IsNullOrWhiteSpace(result))
@@ -290,14 +291,14 @@ public static DataSet ddl_periodoLectivoEvalDocente(string doc_codigo)
             public static bool insertarCabeceraDetalle(string paramInsert)
             {
                 var param = paramInsert.Split('|');
-                var sqlDelete = "delete cumplimiento_detalle_nomina_docente where mxdoc_codigo = " + param[0] + " and cxdnd_corte = " + param[1];
+                var sqlDelete = "delete cumplimiento_detalle_nomina_docente where mxdoc_codigo = " + Num(param[0]) + " and cxdnd_corte = " + Num(param[1]);
                 try
                 {
                     Conexion.EjecutarSqltBoolRetornaError(sqlDelete, "");
                 }
                 catch (Exception) { }
                 var sql = "insert into cumplimiento_detalle_nomina_docente([mxdoc_codigo],[cxdnd_corte],[cxdnd_numActividades],cxdnd_porcentaje,[cxdnd_valorAprovicionar],cxdnd_valorParcial) values (" 
-                    + param[0] + "," + param[1] + "," + param[2] + "," + param[3].Replace(",", ".") + "," + param[4].Replace(",", ".") + "," + param[5].Replace(",", ".") + ")";
+                    + Num(param[0]) + "," + Num(param[1]) + "," + Num(param[2]) + "," + Num(param[3].Replace(",", ".")) + "," + Num(param[4].Replace(",", ".")) + "," + Num(param[5].Replace(",", ".")) + ")";
                 return Conexion.EjecutarSqltBoolRetornaError(sql, "");
             }
             #endregion
@@ -471,7 +472,7 @@ public static DataSet ddl_periodoLectivoEvalDocente(string doc_codigo)
                 port = "";
             }
 
-            str = "Data Source="
+            string cad = "Data Source="
                 + ParametroCrypt("Data", nombre)
                 + port + ";"
                 + (port == "" ? "" : "Network Library=DBMSSOCN;")
@@ -488,7 +489,7 @@ public static DataSet ddl_periodoLectivoEvalDocente(string doc_codigo)
             }
             if (u != "")
             {
-                str += "User ID="
+                cad += "User ID="
                     + u + ";"
                     + "Password="
                     + ParametroCrypt("Pwd", nombre) + ";";
@@ -496,9 +497,10 @@ public static DataSet ddl_periodoLectivoEvalDocente(string doc_codigo)
             }
             else
             {
-                str += "Integrated Security=SSPI;";
+                cad += "Integrated Security=SSPI;";
             }
-            return str;
+            str = cad;
+            return cad;
         }
 
         internal static string ParametroCrypt(string param, string name)
@@ -666,7 +668,7 @@ public static DataSet ddl_periodoLectivoEvalDocente(string doc_codigo)
             {
                 var result = "";
                 var retornar = 0.0;
-                var sql = "select coalesce("+nomb_campo+",0)  from cumplimiento_pagoNomina where doc_codigo="+doc_codigo+" and plec_codigo="+ plec_codigo+" and cxpno_corte="+corte;
+                var sql = "select coalesce("+Campo(nomb_campo)+",0)  from cumplimiento_pagoNomina where doc_codigo="+Num(doc_codigo)+" and plec_codigo="+ Num(plec_codigo)+" and cxpno_corte="+Num(corte);
                 result = Conexion.EjecutarConsult(sql, "");
                 if (string.IsNullOrWhiteSpace(result))
                     result = "0";
@@ -674,6 +676,18 @@ public static DataSet ddl_periodoLectivoEvalDocente(string doc_codigo)
                 return retornar;
             }
         #endregion
+
+        private static string Num(string valor)
+        {
+            return decimal.Parse(valor.Trim(), NumberStyles.Float, CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture);
+        }
+
+        private static string Campo(string nombre)
+        {
+            if (string.IsNullOrEmpty(nombre) || !nombre.All(ch => char.IsLetterOrDigit(ch) || ch == '_' || ch == '[' || ch == ']'))
+                throw new ArgumentException("Nombre de campo no valido");
+            return nombre;
+        }
 
         #region obtenerFechaInicioXPeriodoXCorte
         public static string obtenerFechaInicio(string per_lec, string corte)
