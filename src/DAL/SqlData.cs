@@ -143,7 +143,18 @@ namespace Datos
                     cnn.Open();
                     var da = new SqlDataAdapter(strProcedimiento, cnn);
                     da.SelectCommand.CommandType = CommandType.StoredProcedure;
-                    da.SelectCommand.Parameters.AddRange(pars);
+                    if (pars != null)
+                    {
+                        foreach (SqlParameter p in pars)
+                        {
+                            if ((p.Direction == ParameterDirection.InputOutput || p.Direction == ParameterDirection.Input) &&
+                                (p.Value == null))
+                            {
+                                p.Value = DBNull.Value;
+                            }
+                            da.SelectCommand.Parameters.Add(p);
+                        }
+                    }
                     da.Fill(dtResultado);
                 }
                 catch (Exception)

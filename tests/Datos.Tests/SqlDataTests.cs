@@ -38,6 +38,10 @@ namespace Datos.Tests
 
             Assert.Equal(3, s.Llamadas.Count(l => l.Texto == "USP_LISTAR"));
             Assert.Equal("lu", s.Ultima("USP_LISTAR")["@Nombre"]);
+
+            SqlData.GetData("USP_LISTAR", Cadena, new[] { new SqlParameter("@Nombre", (object)null) });
+            Assert.Equal(DBNull.Value, s.Ultima("USP_LISTAR")["@Nombre"]);
+            Assert.Equal(2, SqlData.GetData("USP_LISTAR", Cadena, null).Rows.Count);
         }
 
         [Fact]
