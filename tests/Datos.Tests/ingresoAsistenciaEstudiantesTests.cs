@@ -60,7 +60,13 @@ namespace Datos.Tests
             Assert.True(ingresoAsistenciaEstudiantes.ejecutarProcedimientoBloquear());
 
             Assert.Contains("set astxest_estado= 0 , astxest_motivo='Cita médica' where doc_codigo=1", s.Ultima("update TB_MAE_ASISTENCIAXESTUDIANTE").Texto);
+            Assert.EndsWith(" and astxest_fecha='05/03/2025'", s.Ultima("update TB_MAE_ASISTENCIAXESTUDIANTE").Texto);
+            Assert.EndsWith(" and astxest_fecha='05/03/2025'", s.Ultima("select *from TB_MAE_ASISTENCIAXESTUDIANTE").Texto);
             Assert.Null(s.Ultima("INSERT INTO [TB_MAE_ASISTENCIAXESTUDIANTE]"));
+
+            s.Responder("select *from TB_MAE_ASISTENCIAXESTUDIANTE").Tabla(new DataTable { Columns = { { "astxest_codigo", typeof(int) } } });
+            Assert.True(ingresoAsistenciaEstudiantes.registroAsistenciaEst("1", "2", "3", "4", "12", "15", "8", "99", "Cita médica", Fecha, "0", "5"));
+            Assert.EndsWith(",'05/03/2025',0,'Cita médica')", s.Ultima("INSERT INTO [TB_MAE_ASISTENCIAXESTUDIANTE]").Texto);
             Assert.NotNull(s.Ultima("exec SP_MAE_BloquearRegistrosEst"));
         }
 

@@ -554,9 +554,9 @@ namespace Datos
             hor_codigo = Codigo(hor_codigo);
             est_codigo = Codigo(est_codigo);
             astxest_estado = Codigo(astxest_estado);
-            string sql1 = "select *from TB_MAE_ASISTENCIAXESTUDIANTE  where doc_codigo=" + doc_codigo + " and esc_codigo =" + esc_codigo + " and fac_codigo =" + fac_codigo + " and plec_codigo =" + plec_codigo + " and mxpar_codigo =" + mxpar_codigo + " and peva_codigo =" + peva_codigo + " and hor_codigo =" + hor_codigo + " and est_codigo =" + est_codigo;
-            string sql2 = "update TB_MAE_ASISTENCIAXESTUDIANTE set astxest_estado= " + astxest_estado + " , astxest_motivo='" + astxest_motivo + "' where doc_codigo=" + doc_codigo + " and esc_codigo =" + esc_codigo + " and fac_codigo =" + fac_codigo + " and plec_codigo =" + plec_codigo + " and mxpar_codigo =" + mxpar_codigo + " and peva_codigo =" + peva_codigo + " and hor_codigo =" + hor_codigo + " and est_codigo =" + est_codigo;
-            string sql3 = "INSERT INTO [TB_MAE_ASISTENCIAXESTUDIANTE] ([doc_codigo],[esc_codigo],[fac_codigo],[plec_codigo],[mxpar_codigo],[peva_codigo],[hor_codigo],[est_codigo],[astxest_fecha]) VALUES(" + doc_codigo + "," + esc_codigo + "," + fac_codigo + "," + plec_codigo + "," + mxpar_codigo + "," + peva_codigo + "," + hor_codigo + "," + est_codigo + ",'" + astxest_fecha.ToString("dd/MM/yyyy") + "')";
+            string sql1 = "select *from TB_MAE_ASISTENCIAXESTUDIANTE  where doc_codigo=" + doc_codigo + " and esc_codigo =" + esc_codigo + " and fac_codigo =" + fac_codigo + " and plec_codigo =" + plec_codigo + " and mxpar_codigo =" + mxpar_codigo + " and peva_codigo =" + peva_codigo + " and hor_codigo =" + hor_codigo + " and est_codigo =" + est_codigo + " and astxest_fecha='" + astxest_fecha.ToString("dd/MM/yyyy") + "'";
+            string sql2 = "update TB_MAE_ASISTENCIAXESTUDIANTE set astxest_estado= " + astxest_estado + " , astxest_motivo='" + astxest_motivo + "' where doc_codigo=" + doc_codigo + " and esc_codigo =" + esc_codigo + " and fac_codigo =" + fac_codigo + " and plec_codigo =" + plec_codigo + " and mxpar_codigo =" + mxpar_codigo + " and peva_codigo =" + peva_codigo + " and hor_codigo =" + hor_codigo + " and est_codigo =" + est_codigo + " and astxest_fecha='" + astxest_fecha.ToString("dd/MM/yyyy") + "'";
+            string sql3 = "INSERT INTO [TB_MAE_ASISTENCIAXESTUDIANTE] ([doc_codigo],[esc_codigo],[fac_codigo],[plec_codigo],[mxpar_codigo],[peva_codigo],[hor_codigo],[est_codigo],[astxest_fecha],[astxest_estado],[astxest_motivo]) VALUES(" + doc_codigo + "," + esc_codigo + "," + fac_codigo + "," + plec_codigo + "," + mxpar_codigo + "," + peva_codigo + "," + hor_codigo + "," + est_codigo + ",'" + astxest_fecha.ToString("dd/MM/yyyy") + "'," + astxest_estado + ",'" + astxest_motivo + "')";
 
 
             try
@@ -1216,7 +1216,10 @@ namespace Datos
                                 FOR XML PATH(''),type).value('.','nvarchar(max)'),1,1,'')) as usu_mail ";
 
 
-                return Conexion.EjecutarConsult(Vp_sql, "");
+                string resultado = Conexion.EjecutarConsult(Vp_sql, "");
+                if (con != null)
+                    con.cerrar();
+                return resultado;
             }
             catch (Exception)
             {
@@ -1250,7 +1253,10 @@ namespace Datos
                                 FOR XML PATH(''),type).value('.','nvarchar(max)'),1,1,'')) as usu_mail";
 
 
-                return Conexion.EjecutarConsult(Vp_sql, "");
+                string resultado = Conexion.EjecutarConsult(Vp_sql, "");
+                if (con != null)
+                    con.cerrar();
+                return resultado;
             }
             catch (Exception)
             {
@@ -1302,7 +1308,10 @@ namespace Datos
                 con.conectar("", "", "");
                 string Vp_sql = @" select pconf_estado from TB_MAE_PermisosConfig where pconf_clave= " + Codigo(clave_configuracion);
 
-                return Conexion.EjecutarConsult(Vp_sql, "");
+                string resultado = Conexion.EjecutarConsult(Vp_sql, "");
+                if (con != null)
+                    con.cerrar();
+                return resultado;
 
             }
             catch (Exception ex)
