@@ -669,6 +669,10 @@ namespace Datos
                 Conexion.getInstance().RegistrarError("CompraDatos", "getIdPago", "USP_BUSCAR_ID_PAGO_CLIENTE", ex.Message);
                 throw ex;
             }
+            finally
+            {
+                con.Close();
+            }
             return codigoAlet.Trim();
         }
 
