@@ -32,6 +32,7 @@ namespace Datos
             }
             catch (Exception)
             {
+                throw;
             }
             finally
             {
@@ -64,6 +65,7 @@ namespace Datos
             }
             catch (Exception)
             {
+                throw;
             }
             finally
             {
@@ -82,11 +84,12 @@ namespace Datos
                 {
                     var dParams = new DynamicParameters();
                     dParams.Add("@Ticket", ticket);
-                    total = db.Query<double>("[dbo].[dbo.usp_GetPriceDeliveryByTicket]", dParams, buffered: true, commandTimeout: 0, commandType: System.Data.CommandType.StoredProcedure).FirstOrDefault();
+                    total = db.Query<double>("[dbo].[usp_GetPriceDeliveryByTicket]", dParams, buffered: true, commandTimeout: 0, commandType: System.Data.CommandType.StoredProcedure).FirstOrDefault();
                 }
             }
             catch (Exception)
             {
+                throw;
             }
             finally
             {
@@ -107,11 +110,12 @@ namespace Datos
                 {
                     var dParams = new DynamicParameters();
                     dParams.Add("@Ticket", ticket);
-                    total = db.Query<double>("[dbo].[dbo.usp_GetWeightProductsByTicket]", dParams, buffered: true, commandTimeout: 0, commandType: System.Data.CommandType.StoredProcedure).FirstOrDefault();
+                    total = db.Query<double>("[dbo].[usp_GetWeightProductsByTicket]", dParams, buffered: true, commandTimeout: 0, commandType: System.Data.CommandType.StoredProcedure).FirstOrDefault();
                 }
             }
             catch (Exception)
             {
+                throw;
             }
             finally
             {
@@ -137,6 +141,7 @@ namespace Datos
             }
             catch (Exception)
             {
+                throw;
             }
             finally
             {

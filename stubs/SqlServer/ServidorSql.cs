@@ -84,9 +84,11 @@ namespace SqlServerStandIn
             lock (clientes) { foreach (var c in clientes) c.Close(); clientes.Clear(); }
         }
 
+        // The procedure's own name, as SQL Server reads it: the last part, where a bracketed part keeps its dots.
         internal static string Normalizar(string nombre)
         {
-            var n = nombre.Replace("[", "").Replace("]", "").Trim();
+            var n = nombre.Trim();
+            if (n.EndsWith("]")) return n.Substring(n.LastIndexOf('[') + 1).TrimEnd(']');
             return n.Substring(n.LastIndexOf('.') + 1);
         }
 

@@ -347,12 +347,12 @@ namespace Datos.Tests
         }
 
         [Fact]
-        public void Delivery_por_Dapper_calla_los_errores_y_devuelve_cero()
+        public void Delivery_por_Dapper_lanza_los_errores()
         {
             var s = Servidor.Nuevo();
             s.Responder("usp_GetWeightProductsByTicket").Error(50000, "fallo");
 
-            Assert.Equal(0.0, Dao.GetWeightProductsByTicket("T1"));
+            Assert.Contains("fallo", Assert.ThrowsAny<Exception>(() => Dao.GetWeightProductsByTicket("T1")).Message);
             Assert.Null(s.Ultima("USP_RegistrarLogErrores"));
         }
 
