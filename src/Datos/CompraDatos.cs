@@ -53,6 +53,11 @@ namespace Datos
                 Conexion.getInstance().RegistrarError("CompraDatos", "RegistrarDepositoAndActualizarCompra", "USP_RegistrarDepositoAndActualizarCompra", ex.Message);
                 throw ex;
             }
+            finally
+            {
+                if (cnn != null)
+                    cnn.Close();
+            }
             return resultado;
         }
 
@@ -442,6 +447,7 @@ namespace Datos
             catch (Exception e)
             {
                 Conexion.getInstance().RegistrarError("ClienteDAO", "CartDataRecord", "SP_RegistrarDetalleCompra", e.Message);
+                throw;
             }
             finally
             {
@@ -562,7 +568,7 @@ namespace Datos
                 Conexion.getInstance().RegistrarError("CompraDatos", "RegistrarCompraAndDetalle", "SP_RegistrarCompra", ex.Message);
                 errores = ex.Message;
                 transaction.Rollback();
-                return ticket;
+                return null;
             }
             finally
             {

@@ -57,7 +57,7 @@ namespace Datos.Tests
             s.Responder("SP_RegistrarCompra_Peru").Filas(1);
             s.Responder("SP_RegistrarDetalleCompra").Error(50000, "sin stock");
 
-            Dao.RegistrarCompraAndDetalle(NuevaCompra(50), Carrito());
+            Assert.Null(Dao.RegistrarCompraAndDetalle(NuevaCompra(50), Carrito()));
 
             Assert.Contains(s.Llamadas, c => c.Texto == "ROLLBACK TRANSACTION");
             Assert.DoesNotContain(s.Llamadas, c => c.Texto == "COMMIT TRANSACTION");
