@@ -114,5 +114,16 @@ namespace Datos.Tests
             Assert.True(d.dListaAlmacen());
             Assert.Empty(Leer(d.dr, "nombre"));
         }
+
+        [Fact]
+        public void Otro_error_muestra_el_mensaje_y_devuelve_false()
+        {
+            var d = new Dalmacen();
+            d.Con.cn.Open();
+            bool r = true;
+            var cajas = CerrandoCajas(() => r = d.AgregarAlmacen("Central", "Bodega principal"));
+            Assert.False(r);
+            Assert.Equal("ERROR EN EL PRIMER CATCH", Assert.Single(cajas));
+        }
     }
 }
