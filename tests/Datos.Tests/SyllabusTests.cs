@@ -76,6 +76,7 @@ namespace Datos.Tests
 
             Assert.True(Syllabus.insertarContenidoAsignatura("7|1|3|2|2|4|Tema uno||Unidad I"));
             Assert.Equal("11", Syllabus.obtenerCodigoContenidoAsig("7"));
+            Assert.Contains("set @codActividad = 11\r\n", Syllabus.consultaActividadContenidoAsig("11"));
 
             Assert.Contains("(7,1,3,2,2,4,'Tema uno','Unidad I')", s.Ultima("INSERT INTO [dbo].[SD_contenidoAsignaturaSyllabus]").Texto);
         }

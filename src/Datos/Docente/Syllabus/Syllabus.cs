@@ -7,6 +7,12 @@ namespace Datos.Docente.Syllabus
 {
     public class Syllabus
     {
+        private static string escaparTexto(string valor)
+        {
+            if (valor == null)
+                return valor;
+            return valor.Replace("'", "''");
+        }
 
         /**************************************************
          *DESCRIPCION: Metodo que sirve para insertar un nuevo syllabus y todo el proceso
@@ -224,14 +230,14 @@ namespace Datos.Docente.Syllabus
 
         public static Boolean insertarDatosGeneSyllabusDoc(String paramInsert) {
             string[] param = paramInsert.Split('|');
-            String query = "update SD_informacionSyllabusDocente set sxdoc_resenaActividadAca = '"+param[0]+"', sxdoc_aprobador = "+param[1]+",sxdoc_coordinador="+param[2]+" where sxdoc_codigo = "+param[3];
+            String query = "update SD_informacionSyllabusDocente set sxdoc_resenaActividadAca = '"+escaparTexto(param[0])+"', sxdoc_aprobador = "+param[1]+",sxdoc_coordinador="+param[2]+" where sxdoc_codigo = "+param[3];
             return Conexion.EjecutarSqltBoolRetornaError(query, "");
         }
 
         public static Boolean insertarDatosAsignatura(String paramInsert) {
             string[] param = paramInsert.Split('|');
             String query = "UPDATE [dbo].[SD_informacionSyllabusDocente]"+
-                            "SET sxdoc_descripcionAsig = '"+ param[0] +"',sxdoc_objetivoAsig = '"+param[1]+"',sxdoc_ContribucionAsig= '"+param[2]+"' "+
+                            "SET sxdoc_descripcionAsig = '"+ escaparTexto(param[0]) +"',sxdoc_objetivoAsig = '"+escaparTexto(param[1])+"',sxdoc_ContribucionAsig= '"+escaparTexto(param[2])+"' "+
                             "  WHERE sxdoc_codigo = "+param[3];
             return Conexion.EjecutarSqltBoolRetornaError(query, "");
         }
@@ -266,9 +272,9 @@ namespace Datos.Docente.Syllabus
                         ",[rxsyl_nivel]" +
                         ",[rxsyl_tipo])" +
                         " VALUES" +
-                        "(" + param[0] + "," + param[1] + ",'" + param[2] + "'," + param[3] + "," + param[4] + ")";
+                        "(" + param[0] + "," + param[1] + ",'" + escaparTexto(param[2]) + "'," + param[3] + "," + param[4] + ")";
             else
-                query = "update SD_resultadoAsignaturaSyllabus set [rxsyl_capacidad] = " + param[1] + ",[rxsyl_descripcion]='" + param[2] + "',[rxsyl_nivel] = " + param[3] + " where rxsyl_codigo = " + codResultApre;
+                query = "update SD_resultadoAsignaturaSyllabus set [rxsyl_capacidad] = " + param[1] + ",[rxsyl_descripcion]='" + escaparTexto(param[2]) + "',[rxsyl_nivel] = " + param[3] + " where rxsyl_codigo = " + codResultApre;
             return Conexion.EjecutarSqltBoolRetornaError(query, "");
         }
         public static String consultaResultadoAprendizaje(String codSyllabus,String tipoAprendizaje) {
@@ -400,7 +406,7 @@ namespace Datos.Docente.Syllabus
             String query = "\r\n" +
 "declare @descActDocencia varchar(250),@descActPractica varchar(250),@descActAprenAuto varchar(250),@ResultadoAprend varchar(250),@EvidenciaTecnica varchar(250)\r\n" +
 "declare @codActividad numeric(18,0),@tipoActividad numeric(18,0)\r\n" +
-"set @codActividad = 31\r\n" +
+"set @codActividad = " + codSyllabus + "\r\n" +
 "\r\n" +
 "select @descActDocencia = (SELECT STUFF(\r\n" +
 "    (SELECT + CHAR(13) + CHAR(10) + convert(varchar(100),sda.axcas_descripcionAct )\r\n" +
@@ -494,11 +500,11 @@ namespace Datos.Docente.Syllabus
             ",[cxasi_numHoraTeorica]" +
             ",[cxasi_num_HoraAutonoma],cxasi_tema,cxasi_descUnidad)" +
              "VALUES" +
-            "(" + param[0] + "," + param[1] + "," + param[2] + "," + param[3] + "," + param[4] + "," + param[5] + ",'" + param[6] + "','" + param[8] + "')";
+            "(" + param[0] + "," + param[1] + "," + param[2] + "," + param[3] + "," + param[4] + "," + param[5] + ",'" + escaparTexto(param[6]) + "','" + escaparTexto(param[8]) + "')";
             }
             else
             {
-                query = "update SD_contenidoAsignaturaSyllabus set cxasi_unidad= " + param[1] + ",cxasi_semana= " + param[2] + ",cxasi_numHoraPractica= " + param[3] + ", cxasi_numHoraTeorica = " + param[4] + ", cxasi_num_HoraAutonoma =" + param[5] + " ,cxasi_tema = '" + param[6] + "',cxasi_descUnidad = '" + param[8] + "' where cxasi_codigo = " + param[7];
+                query = "update SD_contenidoAsignaturaSyllabus set cxasi_unidad= " + param[1] + ",cxasi_semana= " + param[2] + ",cxasi_numHoraPractica= " + param[3] + ", cxasi_numHoraTeorica = " + param[4] + ", cxasi_num_HoraAutonoma =" + param[5] + " ,cxasi_tema = '" + escaparTexto(param[6]) + "',cxasi_descUnidad = '" + escaparTexto(param[8]) + "' where cxasi_codigo = " + param[7];
             }
             try
             {
@@ -523,9 +529,9 @@ namespace Datos.Docente.Syllabus
             Boolean respuesta = false;
             String query = "";
             if (string.IsNullOrWhiteSpace(param[3]))
-                query = "insert into SD_ActividadXContenidoAsignatura (cxasi_codigo,axcas_tipoActividad,axcas_descripcionAct) values (" + param[0] + "," + param[1] + ",'" + param[2] + "')";
+                query = "insert into SD_ActividadXContenidoAsignatura (cxasi_codigo,axcas_tipoActividad,axcas_descripcionAct) values (" + param[0] + "," + param[1] + ",'" + escaparTexto(param[2]) + "')";
             else
-                query = "update SD_ActividadXContenidoAsignatura set axcas_tipoActividad=" + param[1] + ",axcas_descripcionAct= '" + param[2] + "' where axcas_codigo = " + param[3];
+                query = "update SD_ActividadXContenidoAsignatura set axcas_tipoActividad=" + param[1] + ",axcas_descripcionAct= '" + escaparTexto(param[2]) + "' where axcas_codigo = " + param[3];
 
             try
             {
@@ -661,9 +667,9 @@ namespace Datos.Docente.Syllabus
 		"pd.prof_codigo = p.prof_codigo "+
 		"and cat.cat_codigo = p.cat_codigo "+
 		"and pd.doc_codigo = c.doc_codigo order by cat_peso desc" +
-		")as Categoria,sdi.sxdoc_resenaActividadAca,d.doc_mail_institucion,'"+tituloCo+"' as descTitulo,'"+cargoCo+"' as cargo,'"+dirCo+"' as direccion,'"+telfCo+"' as telefono,"+
-"'"+tituloAp+"' as descTituloAp,'"+cargoAp+"' as cargoAp,sdi.sxdoc_descripcionAsig,sdi.sxdoc_objetivoAsig,sdi.sxdoc_ContribucionAsig,"+
-"'biblioBasico' as biblioBasico1,  'biblioComplementaria' as biblioComplementaria1,e.esc_nivel,'"+Basico+"' as Basico,'"+Complementaria+"' as Complementaria,convert(varchar(10),"+tipoEscuela+") as TipoEscuela"+
+		")as Categoria,sdi.sxdoc_resenaActividadAca,d.doc_mail_institucion,'"+escaparTexto(tituloCo)+"' as descTitulo,'"+escaparTexto(cargoCo)+"' as cargo,'"+escaparTexto(dirCo)+"' as direccion,'"+escaparTexto(telfCo)+"' as telefono,"+
+"'"+escaparTexto(tituloAp)+"' as descTituloAp,'"+escaparTexto(cargoAp)+"' as cargoAp,sdi.sxdoc_descripcionAsig,sdi.sxdoc_objetivoAsig,sdi.sxdoc_ContribucionAsig,"+
+"'biblioBasico' as biblioBasico1,  'biblioComplementaria' as biblioComplementaria1,e.esc_nivel,'"+escaparTexto(Basico)+"' as Basico,'"+escaparTexto(Complementaria)+"' as Complementaria,convert(varchar(10),"+tipoEscuela+") as TipoEscuela"+
 " from SD_informacionSyllabusDocente sdi,SD_SyllabusMateria sdm,materiaxparalelo mp,materiaxmalla mm,"+
 "materiaxdocente md,contrato c,escuelaxperiodo_lectivo ep,escuela e,facultad f,materia m,paralelo p,periodo_lectivo pl,docente d "+
 "where "+
@@ -801,10 +807,10 @@ namespace Datos.Docente.Syllabus
             string[] param = paramInsert.Split('|');
             String query = "";
             if (string.IsNullOrWhiteSpace(param[3])){
-                query = "insert into SD_bibliografiaSyllabus (sxbib_tipoBibliografia,sxbib_bibliografia,sxdoc_codigo) values ("+param[0]+",'"+param[1]+"',"+param[2]+")";
+                query = "insert into SD_bibliografiaSyllabus (sxbib_tipoBibliografia,sxbib_bibliografia,sxdoc_codigo) values ("+param[0]+",'"+escaparTexto(param[1])+"',"+param[2]+")";
             }
             else{
-                query = "update SD_bibliografiaSyllabus set sxbib_tipoBibliografia = "+param[0]+",sxbib_bibliografia = '"+param[1]+"' where sxbib_codigo = "+param[3];
+                query = "update SD_bibliografiaSyllabus set sxbib_tipoBibliografia = "+param[0]+",sxbib_bibliografia = '"+escaparTexto(param[1])+"' where sxbib_codigo = "+param[3];
             }
             return Conexion.EjecutarSqltBoolRetornaError(query, "");
         }
@@ -854,7 +860,7 @@ namespace Datos.Docente.Syllabus
             String query = "select " +
                             "rxsyl_codigo " +
                             "from SD_resultadoAsignaturaSyllabus " +
-                            "where sxdoc_codigo = "+param[0]+" and rxsyl_capacidad = "+param[1]+" and rxsyl_descripcion like '%"+param[2]+"%' and rxsyl_nivel = "+param[3]+" and rxsyl_tipo = 1";
+                            "where sxdoc_codigo = "+param[0]+" and rxsyl_capacidad = "+param[1]+" and rxsyl_descripcion like '%"+escaparTexto(param[2])+"%' and rxsyl_nivel = "+param[3]+" and rxsyl_tipo = 1";
              respuesta = Conexion.EjecutarConsult(query, "");
 
              if (!string.IsNullOrWhiteSpace(respuesta))
@@ -994,7 +1000,7 @@ namespace Datos.Docente.Syllabus
         }
 
         public static void ingresarClaveFirma(String codSyllabus,String firmaDocente) {
-            String query = "update SD_informacionSyllabusDocente set sxdoc_firmaDocente = '"+firmaDocente+"' where sxdoc_codigo = "+ codSyllabus;
+            String query = "update SD_informacionSyllabusDocente set sxdoc_firmaDocente = '"+escaparTexto(firmaDocente)+"' where sxdoc_codigo = "+ codSyllabus;
             Conexion.EjecutarConsult(query, "");
         }
 
