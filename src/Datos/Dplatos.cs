@@ -57,7 +57,7 @@ namespace Datos
             {
                 Interaction.MsgBox("ERROR EN EL PRIMER CATCH", MsgBoxStyle.OkOnly, null);
             }
-            return true;
+            return false;
             
         }
         //SELECT
