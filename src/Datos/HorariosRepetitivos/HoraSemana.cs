@@ -126,6 +126,8 @@ namespace Datos
 
         public static Boolean operator == (HoraSemana hs1, HoraSemana hs2)
         {
+            if (ReferenceEquals(hs1, hs2)) return true;
+            if (ReferenceEquals(hs1, null) || ReferenceEquals(hs2, null)) return false;
             return (hs1.Semana[1] == hs2.Semana[1] &&
                 hs1.Semana[2] == hs2.Semana[2] &&
                 hs1.Semana[3] == hs2.Semana[3] &&
@@ -137,6 +139,8 @@ namespace Datos
 
         public static Boolean operator != (HoraSemana hs1, HoraSemana hs2)
         {
+            if (ReferenceEquals(hs1, hs2)) return false;
+            if (ReferenceEquals(hs1, null) || ReferenceEquals(hs2, null)) return true;
             return !(hs1.Semana[1] == hs2.Semana[1] &&
                 hs1.Semana[2] == hs2.Semana[2] &&
                 hs1.Semana[3] == hs2.Semana[3] &&
@@ -148,6 +152,7 @@ namespace Datos
 
         public override bool Equals(object obj)
         {
+            if (ReferenceEquals(obj, null)) return false;
             return (this.Semana[1] == ((HoraSemana)obj).Semana[1] &&
                 this.Semana[2] == ((HoraSemana)obj).Semana[2] &&
                 this.Semana[3] == ((HoraSemana)obj).Semana[3] &&
