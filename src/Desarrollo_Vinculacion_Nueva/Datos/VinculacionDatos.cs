@@ -387,13 +387,13 @@ and pp.pi_tipoProy = 1 and pp.doc_codigo =  " + codDocente + "  order by pi_tema
 
         public static Boolean ActualizarLaboratorio(string lab_nombre, string lab_estado, string lab_codigo)
         {
-            string query = @"update TB_VINC_LABORATORIOS set lab_nombre='" + lab_nombre + "', lab_estado =" + lab_estado + " where lab_codigo = " + lab_codigo;
+            string query = @"update TB_VINC_LABORATORIOS set lab_nombre='" + lab_nombre.Replace("'", "''") + "', lab_estado =" + lab_estado + " where lab_codigo = " + lab_codigo;
             return Conexion.EjecutarSqltBool(query, "");
         }
 
         public static Boolean CrearLaboratorio(string lab_nombre, string lab_estado)
         {
-            string query = @"insert into TB_VINC_LABORATORIOS (lab_nombre,lab_estado) values ('" + lab_nombre + "' , " + lab_estado + ")";
+            string query = @"insert into TB_VINC_LABORATORIOS (lab_nombre,lab_estado) values ('" + lab_nombre.Replace("'", "''") + "' , " + lab_estado + ")";
             return Conexion.EjecutarSqltBool(query, "");
         }
 
@@ -571,7 +571,7 @@ and pp.pi_tipoProy = 1 and pp.doc_codigo =  " + codDocente + "  order by pi_tema
 
             string query = @"select CONVERT(varchar, m.vsxp_semana) as vsxp_semana,CONVERT(numeric, m.vsxp_semana) as semana ,convert(varchar,coalesce(vsxp_porcentajeCump,0))+'%' as vsxp_porcentajeCump,  (select 
  STUFF(
-    (SELECT  convert(varchar(max),o.voxp_descripcion)   
+    (SELECT  ',' + convert(varchar(max),o.voxp_descripcion)   
 	 from TB_VINC_ResultadosXproyecto r			
 			 inner join TB_VINC_ObjetivosResultadosRel rel on rel.vrxp_codigo = r.vrxp_codigo
 			inner join TB_VINC_ObjetivosXproyecto o on o.voxp_codigo=rel.voxp_codigo
@@ -671,7 +671,7 @@ and pp.pi_tipoProy = 1 and pp.doc_codigo =  " + codDocente + "  order by pi_tema
 
         public static Boolean insertarDatosGenerales(string pv_tema, string pv_presupuesto, string pv_alcance,string pv_fechaInicio, string pv_codigo)
         {
-            string query = "update TB_VINC_PROYECTOS set pv_tema = '" + pv_tema + "',pv_presupuesto = '" + pv_presupuesto + "', pv_alcance=" + pv_alcance+ ",pv_fechaInicio = convert(date,'" + pv_fechaInicio + "',103), pv_fechaFin=dateadd(WEEK,16 , convert(date,'" + pv_fechaInicio + "',103))  where pv_codigo = " + pv_codigo;
+            string query = "update TB_VINC_PROYECTOS set pv_tema = '" + pv_tema.Replace("'", "''") + "',pv_presupuesto = '" + pv_presupuesto.Replace("'", "''") + "', pv_alcance=" + pv_alcance+ ",pv_fechaInicio = convert(date,'" + pv_fechaInicio.Replace("'", "''") + "',103), pv_fechaFin=dateadd(WEEK,16 , convert(date,'" + pv_fechaInicio.Replace("'", "''") + "',103))  where pv_codigo = " + pv_codigo;
             try
             {
                 return Conexion.EjecutarSqltBool(query, "");
@@ -885,7 +885,7 @@ and pp.pi_tipoProy = 1 and pp.doc_codigo =  " + codDocente + "  order by pi_tema
 
         private static String FN_sblanco(String Vl_texto)
         {
-            return Vl_texto.Replace(' ', '%');
+            return Vl_texto.Replace("'", "''").Replace(' ', '%');
         }
 
 
@@ -1290,7 +1290,7 @@ and pp.pi_tipoProy = 1 and pp.doc_codigo =  " + codDocente + "  order by pi_tema
         public static bool actualizarInforme(string vrxs_asunto, string vrxs_introduccion, string vrxs_desarrollo, string vrxs_codigo)
         {
             bool estado = false;
-            string sql = @"update TB_VINC_ResultadoXsemana set vrxs_asunto='" + vrxs_asunto + " ', vrxs_introduccion='" + vrxs_introduccion + " ',vrxs_desarrollo='" + vrxs_desarrollo + @" ' 
+            string sql = @"update TB_VINC_ResultadoXsemana set vrxs_asunto='" + vrxs_asunto.Replace("'", "''") + " ', vrxs_introduccion='" + vrxs_introduccion.Replace("'", "''") + " ',vrxs_desarrollo='" + vrxs_desarrollo.Replace("'", "''") + @" ' 
                             where vrxs_codigo=" + vrxs_codigo;
 
             return estado = Conexion.EjecutarSqltBool(sql, "");
@@ -2086,7 +2086,7 @@ and pp.pi_tipoProy = 1 and pp.doc_codigo =  " + codDocente + "  order by pi_tema
             else
             {
                 query = @"select doc_cedula as Cedula , ISNULL(doc_apellido1,' ') +'     '+ISNULL(doc_apellido2,' ') +'      '+ ISNULL(doc_nombre1,' ')+'    '+ISNULL(doc_nombre2,' ') as Nombres 
-                        , doc_codigo from docente where doc_cedula = '" + txtBuscDoc.Trim() + @"'   order by doc_apellido1+doc_apellido2 ";
+                        , doc_codigo from docente where doc_cedula = '" + txtBuscDoc.Trim().Replace("'", "''") + @"'   order by doc_apellido1+doc_apellido2 ";
             }
             return query;
         }
