@@ -12,11 +12,11 @@ namespace Datos
     {
         private static ProductoDatos _productoDatos;
 
-        SqlConnection conexion;
+        [ThreadStatic] static SqlConnection conexion;
 
-        SqlDataReader dr;
+        [ThreadStatic] static SqlDataReader dr;
 
-        SqlCommand cmd;
+        [ThreadStatic] static SqlCommand cmd;
 
         string errores = "";
         private ProductoDatos() { }
