@@ -18,9 +18,9 @@ namespace Datos.Tests
             Assert.True(FormularioActualizacionDatos.actualizarDiscapacidad("5", "SI", "2", "40", "C-1"));
             Assert.True(FormularioActualizacionDatos.haActualizadoDatos("77"));
 
-            Assert.Contains("exe.exest_codigo = 77", s.Ultima("from escuelaxestudiante exe,estudiante e").Texto);
-            Assert.Contains("VALUES(5,2,40)", s.Ultima("INSERT INTO [estudiante_discapacidad]").Texto);
-            Assert.Contains("est_discapacidad_numero_carnet ='C-1'  where est_codigo =5", s.Ultima("update estudiante set").Texto);
+            Assert.Contains("exe.exest_codigo = '77'", s.Ultima("from escuelaxestudiante exe,estudiante e").Texto);
+            Assert.Contains("VALUES('5','2','40')", s.Ultima("INSERT INTO [estudiante_discapacidad]").Texto);
+            Assert.Contains("est_discapacidad_numero_carnet ='C-1'  where est_codigo ='5'", s.Ultima("update estudiante set").Texto);
             Assert.Contains("where cat_codigo = 23 and det_cat_codigo <> 1036", FormularioActualizacionDatos.cargaDiscapacidad());
         }
 
@@ -36,10 +36,10 @@ namespace Datos.Tests
             Assert.True(FormularioActualizacionDatos.insertarHorarioIngreso("77|1d7h|2d0h|3d0h|4d0h|5d0h|6d0h"));
 
             Assert.Equal("4", s.Ultima("select sec_tipo")["@sector"]);
-            Assert.Contains(",9,getdate(),'C" + DateTime.Now.ToString("yyyyMMdd") + "')", s.Ultima("insert into estudiante_transporte").Texto);
-            Assert.Contains("where exest_codigo = 77", s.Ultima("select top 1 txest_codigo").Texto);
+            Assert.Contains(",'9',getdate(),'C" + DateTime.Now.ToString("yyyyMMdd") + "')", s.Ultima("insert into estudiante_transporte").Texto);
+            Assert.Contains("where exest_codigo = '77'", s.Ultima("select top 1 txest_codigo").Texto);
             Assert.Single(s.Llamadas, c => c.Texto.StartsWith("insert into horario_estudiante_transporte"));
-            Assert.Contains("values (12, 1 , 1 , 7)", s.Ultima("insert into horario_estudiante_transporte").Texto);
+            Assert.Contains("values (12, 1 , '1' , '7')", s.Ultima("insert into horario_estudiante_transporte").Texto);
         }
 
         [Fact]

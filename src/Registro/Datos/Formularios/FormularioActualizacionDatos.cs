@@ -14,7 +14,7 @@ namespace Datos
         public static string cargaCatalogoDetalle(string Catalogo)
         {
             string mySelect = "SELECT det_cat_codigo_alterno, det_cat_nombre,det_cat_codigo FROM catalogo_detalle ";
-            mySelect = mySelect + " where cat_codigo = '" + Catalogo + "' ";
+            mySelect = mySelect + " where cat_codigo = '" + escapar(Catalogo) + "' ";
             mySelect = mySelect + " order by det_cat_nombre";
             return mySelect;
         }
@@ -44,7 +44,7 @@ namespace Datos
                                 "from escuelaxestudiante exe,estudiante e "+
                                 "left join estudiante_discapacidad ed on ed.est_codigo = e.est_codigo " +
                                 "left join estudiante_contacto_emergencia ece on ece.est_codigo = e.est_codigo ";
-            mySelect = mySelect + "where e.est_codigo = exe.est_codigo and exe.exest_codigo = " + exEstudiante;
+            mySelect = mySelect + "where e.est_codigo = exe.est_codigo and exe.exest_codigo = '" + escapar(exEstudiante) + "'";
 
             string[] devuelveItem = new string[20];
             conexion.conexion conectar = new conexion.conexion();
@@ -87,16 +87,16 @@ namespace Datos
 
             if(!String.IsNullOrWhiteSpace(ingreso))
             {
-                sql = "update estudiante set est_sexo ='" + genero + "', est_etnia =  " + etnia + ",est_telefono3 = '" + celular + "',"+
-                    "est_formacion_padre=" + formacionPadre + ",est_formacion_madre = " + formacionMadre + ",est_miembros_hogar=" + miembros + 
-                    ", est_direccion = '" + direccion + "',est_mail = '" + Mail + "',est_ingreso_familia_mes =" + Convert.ToInt32(ingreso) + 
-                    "  where est_codigo = " + estudiante;
+                sql = "update estudiante set est_sexo ='" + escapar(genero) + "', est_etnia =  '" + escapar(etnia) + "',est_telefono3 = '" + escapar(celular) + "',"+
+                    "est_formacion_padre='" + escapar(formacionPadre) + "',est_formacion_madre = '" + escapar(formacionMadre) + "',est_miembros_hogar=" + miembros + 
+                    ", est_direccion = '" + escapar(direccion) + "',est_mail = '" + escapar(Mail) + "',est_ingreso_familia_mes =" + Convert.ToInt32(ingreso) + 
+                    "  where est_codigo = '" + escapar(estudiante) + "'";
 
             }
             else
-	                sql = "update estudiante set est_sexo ='" + genero + "', est_etnia =  " + etnia + ",est_telefono3 = '" + celular + "'," +
-                    "est_formacion_padre=" + formacionPadre + ",est_formacion_madre = " + formacionMadre + ",est_miembros_hogar=" + miembros + 
-                    ", est_direccion = '" + direccion + "',est_mail = '" + Mail + "'  where est_codigo = " + estudiante;
+	                sql = "update estudiante set est_sexo ='" + escapar(genero) + "', est_etnia =  '" + escapar(etnia) + "',est_telefono3 = '" + escapar(celular) + "'," +
+                    "est_formacion_padre='" + escapar(formacionPadre) + "',est_formacion_madre = '" + escapar(formacionMadre) + "',est_miembros_hogar=" + miembros + 
+                    ", est_direccion = '" + escapar(direccion) + "',est_mail = '" + escapar(Mail) + "'  where est_codigo = '" + escapar(estudiante) + "'";
             try
             {
                 conectar.conectar("estudiante", "", "");
@@ -121,12 +121,12 @@ namespace Datos
             conexion.conexion conectar = new conexion.conexion();
             DataSet datos = new DataSet();
             string sql,sql1,sql2;
-            string buscaDiscapacidad = "select estdis_tipo_discapacidad valor from estudiante_discapacidad where est_codigo = " + estudiante;
-            sql = " update estudiante_discapacidad set estdis_tipo_discapacidad = " + tipo + " , estdis_porcentaje =" + porcentaje +
-            " where est_codigo =" + estudiante;
-            sql1 = "INSERT INTO [estudiante_discapacidad] ([est_codigo],[estdis_tipo_discapacidad],[estdis_porcentaje]) VALUES(" + estudiante +
-                ","+ tipo +","+ porcentaje + ")";
-            sql2 = "update estudiante set est_discapacidad_numero_carnet ='" + carnet + "'  where est_codigo =" + estudiante;
+            string buscaDiscapacidad = "select estdis_tipo_discapacidad valor from estudiante_discapacidad where est_codigo = '" + escapar(estudiante) + "'";
+            sql = " update estudiante_discapacidad set estdis_tipo_discapacidad = '" + escapar(tipo) + "' , estdis_porcentaje ='" + escapar(porcentaje) +
+            "' where est_codigo ='" + escapar(estudiante) + "'";
+            sql1 = "INSERT INTO [estudiante_discapacidad] ([est_codigo],[estdis_tipo_discapacidad],[estdis_porcentaje]) VALUES('" + escapar(estudiante) +
+                "','"+ escapar(tipo) +"','"+ escapar(porcentaje) + "')";
+            sql2 = "update estudiante set est_discapacidad_numero_carnet ='" + escapar(carnet) + "'  where est_codigo ='" + escapar(estudiante) + "'";
             try
             {
                 conectar.conectar("estudiante", "", "");
@@ -174,7 +174,7 @@ namespace Datos
             string sql;
             conexion.conexion conectar = new conexion.conexion();
 
-            sql = "update estudiante set est_num_carga =" + hijos + " where est_codigo = " + estudiante;
+            sql = "update estudiante set est_num_carga ='" + escapar(hijos) + "' where est_codigo = '" + escapar(estudiante) + "'";
            
             try
             {
@@ -201,11 +201,11 @@ namespace Datos
             DataSet datos = new DataSet();
             string sql,sql1;
             string buscaContactoEmergencia = "select  * from [estudiante_contacto_emergencia] where est_codigo = " + estudiante;
-            sql = " UPDATE[estudiante_contacto_emergencia] SET [ece_nombres] = '" + nombre.ToUpper().Trim() + "',[ece_apellidos] ='" + apellido.ToUpper().Trim() +
-            "' ,[ece_celular] = '"+ celular + "' ,[ece_parentesco] ='"+ parentesco.ToUpper().Trim() +"' WHERE [est_codigo] =" + estudiante;
+            sql = " UPDATE[estudiante_contacto_emergencia] SET [ece_nombres] = '" + escapar(nombre.ToUpper().Trim()) + "',[ece_apellidos] ='" + escapar(apellido.ToUpper().Trim()) +
+            "' ,[ece_celular] = '"+ escapar(celular) + "' ,[ece_parentesco] ='"+ escapar(parentesco.ToUpper().Trim()) +"' WHERE [est_codigo] ='" + escapar(estudiante) + "'";
             sql1 = "INSERT INTO [estudiante_contacto_emergencia]([ece_nombres],[ece_apellidos],[ece_celular],[ece_parentesco],[est_codigo]) VALUES('" +
-                   nombre.ToUpper().Trim() + "','" + apellido.ToUpper().Trim() + "','" + celular+ "','" + parentesco.ToUpper().Trim()+ 
-                   "'," + estudiante + ")";
+                   escapar(nombre.ToUpper().Trim()) + "','" + escapar(apellido.ToUpper().Trim()) + "','" + escapar(celular)+ "','" + escapar(parentesco.ToUpper().Trim())+ 
+                   "','" + escapar(estudiante) + "')";
             try
             {
                 conectar.conectar("estudiante", "", "");
@@ -241,7 +241,7 @@ namespace Datos
             {
                 string strSQL = "select est_actualizado ";
                 strSQL = strSQL + "from escuelaxestudiante exe, estudiante est ";
-                strSQL = strSQL + "where exest_codigo=" + exest;
+                strSQL = strSQL + "where exest_codigo='" + escapar(exest) + "'";
                 strSQL = strSQL + " and est.est_codigo=exe.est_codigo";
                 datos = conectar.consultar_ds(strSQL, "estudiante");
 
@@ -268,7 +268,7 @@ namespace Datos
              string sql;
             conexion.conexion conectar = new conexion.conexion();
 
-            sql = "update estudiante set est_actualizado =" + 1 + " where est_codigo = " + estudiante;
+            sql = "update estudiante set est_actualizado =" + 1 + " where est_codigo = '" + escapar(estudiante) + "'";
 
             try
             {
@@ -338,7 +338,7 @@ namespace Datos
                 if (Puerto != "") Puerto = "," + Puerto;
             }
             catch { Puerto = ""; }
-            str = "Data Source=" + ParametroCrypt("Data", nombre) + Puerto + ";" + (Puerto == "" ? "" : "Network Library=DBMSSOCN;") +
+            string str = "Data Source=" + ParametroCrypt("Data", nombre) + Puerto + ";" + (Puerto == "" ? "" : "Network Library=DBMSSOCN;") +
                   "Initial Catalog=" + ParametroCrypt("Base", nombre) + ";";
             string User = "";
             try { User = ParametroCrypt("User", nombre); }
@@ -401,7 +401,7 @@ namespace Datos
             string[] paramValores = paramInsert.Split('|');
             Boolean estado = false;
             string sql1 = "insert into estudiante_transporte (exest_codigo,txest_sector,txest_tipoTransporte,txest_direccionIng,txest_direccionSal,txest_urlIng,txest_urlSal,matr_codigo,fecha_ingreso,txest_contrato) " +
-                           "values (" + paramValores[0] + "," + paramValores[1] + "," + paramValores[2] + ",'" + paramValores[3] + "','" + paramValores[4] + "','" + paramValores[5] + "','" + paramValores[6] + "'," + paramValores[7] + ",getdate(),'"+paramValores[8]+DateTime.Now.ToString("yyyyMMdd")+"')";
+                           "values ('" + escapar(paramValores[0]) + "','" + escapar(paramValores[1]) + "','" + escapar(paramValores[2]) + "','" + escapar(paramValores[3]) + "','" + escapar(paramValores[4]) + "','" + escapar(paramValores[5]) + "','" + escapar(paramValores[6]) + "','" + escapar(paramValores[7]) + "',getdate(),'"+escapar(paramValores[8])+DateTime.Now.ToString("yyyyMMdd")+"')";
 
             try
             {
@@ -427,7 +427,7 @@ namespace Datos
             DataTable Dtact = new DataTable();
             string[] paramValores = paramInsert.Split('|');
 
-            string codtran = "select top 1 txest_codigo from estudiante_transporte where exest_codigo = " + paramValores[0] + " order by txest_codigo desc";
+            string codtran = "select top 1 txest_codigo from estudiante_transporte where exest_codigo = '" + escapar(paramValores[0]) + "' order by txest_codigo desc";
             conectar.conectar("estudiante", "", "");
             Dtact = conectar.consultar_ds(codtran, "estudiante_transporte").Tables["estudiante_transporte"];
             string codtrans = Dtact.Rows[0]["txest_codigo"].ToString();
@@ -439,7 +439,7 @@ namespace Datos
                     if (paramValores[i].Substring(2, 1) != "0")
                     {
                         sql1 = "insert into horario_estudiante_transporte (txest_codigo,hxtra_tipoES,hxtra_dia,hxtra_hora)" +
-                               "values (" + codtrans + ", 1 , " + paramValores[i].Substring(0, 1) + " , " + paramValores[i].Substring(2, 1) + ")";
+                               "values (" + codtrans + ", 1 , '" + escapar(paramValores[i].Substring(0, 1)) + "' , '" + escapar(paramValores[i].Substring(2, 1)) + "')";
                         conectar.EjecutaSQL(sql1);
                         estado = true;
                     }
@@ -464,7 +464,7 @@ namespace Datos
             DataTable Dtact = new DataTable();
             string[] paramValores = paramInsert.Split('|');
 
-            string codtran = "select top 1 txest_codigo from estudiante_transporte where exest_codigo = " + paramValores[0] + " order by txest_codigo desc";
+            string codtran = "select top 1 txest_codigo from estudiante_transporte where exest_codigo = '" + escapar(paramValores[0]) + "' order by txest_codigo desc";
             conectar.conectar("estudiante", "", "");
             Dtact = conectar.consultar_ds(codtran, "estudiante_transporte").Tables["estudiante_transporte"];
             string codtrans = Dtact.Rows[0]["txest_codigo"].ToString();
@@ -475,7 +475,7 @@ namespace Datos
                     if (paramValores[i].Substring(2, 1) != "0")
                     {
                         sql1 = "insert into horario_estudiante_transporte (txest_codigo,hxtra_tipoES,hxtra_dia,hxtra_hora)" +
-                               "values (" + codtrans + ", 2 , " + paramValores[i].Substring(0, 1) + " , " + paramValores[i].Substring(2, 1) + ")";
+                               "values (" + codtrans + ", 2 , '" + escapar(paramValores[i].Substring(0, 1)) + "' , '" + escapar(paramValores[i].Substring(2, 1)) + "')";
                         conectar.EjecutaSQL(sql1);
                         estado = true;
                     }
@@ -509,7 +509,7 @@ namespace Datos
                             "left join matricula mtr on mtr.exper_codigo=epl.exper_codigo and mtr.exest_codigo=exe.exest_codigo " +
                             "left join materiaxestudiante mxe on mxest_estado=4 and mxe.matr_codigo=mtr.matr_codigo, " +
                             "periodo_lectivo ple, estudiante est, escuela esc, facultad fac  WITH(NOLOCK) " +
-                            "where exe.exest_codigo=" + CodEscxEst + "\r\n" +
+                            "where exe.exest_codigo='" + escapar(CodEscxEst) + "'\r\n" +
                              " and mal.mal_codigo=exe.mal_codigo and getdate() between DateAdd(day, -4, plec_fecha_matr) and DateAdd(day, 1, plec_fecha_matr)\r\n" +
                              " and ple.plec_codigo=epl.plec_codigo and est.est_codigo=exe.est_codigo and mal.esc_codigo=esc.esc_codigo " +
                              " and fac.fac_codigo=esc.fac_codigo " +
@@ -532,7 +532,7 @@ namespace Datos
             conexion.conexion conectar = new conexion.conexion();
             string codTransporte = "";
             DataTable Dtact = new DataTable();
-            string strSQL = "select txest_codigo from estudiante_transporte where matr_codigo = " + codMatricula;
+            string strSQL = "select txest_codigo from estudiante_transporte where matr_codigo = '" + escapar(codMatricula) + "'";
             try
             {
                 conectar.conectar("estudiante_transporte", "", "");
@@ -584,6 +584,11 @@ namespace Datos
             return uniCodigo;
         }
         #endregion
+
+        private static string escapar(string valor)
+        {
+            return (valor ?? "").Replace("'", "''");
+        }
 
         private static DbConnection conexion = null;
         private static DbProviderFactory factory = null;
