@@ -110,6 +110,7 @@ namespace Datos
                 Conexion.getInstance().RegistrarError("CompraDatos", "RegistrarCompraAndDetalleVisa", "SP_RegistrarCompra", ex.Message);
                 errores = ex.Message;
                 trans.Rollback();
+                ticket = "";
             }
             finally
             {
