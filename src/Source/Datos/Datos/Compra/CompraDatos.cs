@@ -824,6 +824,7 @@ namespace Datos
             catch (Exception ex)
             {
                 Conexion.getInstance().RegistrarError("CompraDatos", "GetPriceDeliveryVD", "USP_GET_PRICE_DELIVERY_FOR_VD", ex.Message);
+                throw (ex);
             }
             finally
             {
