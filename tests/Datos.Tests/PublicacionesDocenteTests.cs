@@ -22,7 +22,7 @@ namespace Datos.Tests
             var arr = PublicacionesDocente.CargarPublicacionXDoc("42");
 
             Assert.Equal(Enumerable.Range(0, 24).Select(i => "v" + i), arr);
-            Assert.Contains(") VALUES (593,1,'TITULO') select top 1 pub_codigo", s.Ultima("INSERT INTO [dbo].[Publicaciones]").Texto);
+            Assert.Contains(") VALUES (593,1,'TITULO') select SCOPE_IDENTITY()", s.Ultima("INSERT INTO [dbo].[Publicaciones]").Texto);
             Assert.Contains(",pub_numeracionPagina=p40 where  pub_codigo =p20", s.Ultima("update Publicaciones").Texto);
             Assert.Contains("where pub_codigo = 42", s.Ultima("from publicaciones").Texto);
         }

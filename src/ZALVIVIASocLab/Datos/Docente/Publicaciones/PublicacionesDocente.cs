@@ -24,7 +24,7 @@ namespace Datos.Docente.Publicaciones
                        "\t\t               ,[pub_imp_dig],[pub_isbn],[pub_issn],pub_TipoProduccion,pub_revistaPublicacion,pub_afiliacionZALVIVIA,pub_OpAcredita,pub_numAutoresZALVIVIA,pub_numAutoresExternos,pub_baseDatos,pub_factorSJR,pub_revisionPares,pub_factor,pub_tipoMemoria,\r\n" +
                         "                        pub_nroRevista,pub_codUnesco,pub_estadoRevista,pub_linkPublicacion,pub_linkRevista,pub_nombreEvento,pub_edicionEvento,pub_organizadorEvento,pub_comiteOrganizador,pub_ciudad,pub_idioma,\r\n" +
                         "                        pub_cod_proyecto,pub_linea_investigacion,pub_fecha_ingreso,pub_quartil ,pub_titulo_libro, pub_revision_par_url,pub_estado,pub_editorCompilador,pub_numeracionPagina   \r\n" +
-                       "                       ) VALUES (" + param + ") select top 1 pub_codigo from publicaciones order by 1 desc";
+                       "                       ) VALUES (" + param + ") select SCOPE_IDENTITY()";
             }
             else {
                 string[] colParametros = actparam.Split('|');
@@ -32,25 +32,25 @@ namespace Datos.Docente.Publicaciones
                 " update Publicaciones set [pub_pais]=" + colParametros[0] +
                          ",[pub_tipo] =" + colParametros[1] +
                          ",[pub_titulo]=" + colParametros[2] +
-                         ",[pub_observacion]='" + colParametros[3] +
-                         "' ,[pub_num_pag_col]='" + colParametros[4] +
-                         "' ,[pub_editorial_seccion]='" + colParametros[5] +
+                         ",[pub_observacion]='" + escaparComillas(colParametros[3]) +
+                         "' ,[pub_num_pag_col]='" + escaparComillas(colParametros[4]) +
+                         "' ,[pub_editorial_seccion]='" + escaparComillas(colParametros[5]) +
                          "' ,[pub_fecha]= " + colParametros[6] +
                          " ,[pub_imp_dig]= " + colParametros[7] +
-                         ",pub_issn = '" + colParametros[9] +
-                         "',pub_isbn= '" + colParametros[10] +
-                         "' ,[pub_tipoProduccion]='" + colParametros[11] +
-                         "' ,[pub_revistaPublicacion]='" + colParametros[12] +
-                         "' ,[pub_afiliacionZALVIVIA]='" + colParametros[13] +
-                         "' ,[pub_factorSJR]='" + colParametros[18] +
-                         "' ,[pub_revisionPares]='" + colParametros[19] +
-                         "' ,[pub_numAutoresZALVIVIA]='" + colParametros[15] +
-                         "' ,[pub_numAutoresExternos]='" + colParametros[16] +
-                         "' ,[pub_baseDatos]='" + colParametros[17] +
-                         "' ,[pub_OpAcredita]='" + colParametros[14] +
+                         ",pub_issn = '" + escaparComillas(colParametros[9]) +
+                         "',pub_isbn= '" + escaparComillas(colParametros[10]) +
+                         "' ,[pub_tipoProduccion]='" + escaparComillas(colParametros[11]) +
+                         "' ,[pub_revistaPublicacion]='" + escaparComillas(colParametros[12]) +
+                         "' ,[pub_afiliacionZALVIVIA]='" + escaparComillas(colParametros[13]) +
+                         "' ,[pub_factorSJR]='" + escaparComillas(colParametros[18]) +
+                         "' ,[pub_revisionPares]='" + escaparComillas(colParametros[19]) +
+                         "' ,[pub_numAutoresZALVIVIA]='" + escaparComillas(colParametros[15]) +
+                         "' ,[pub_numAutoresExternos]='" + escaparComillas(colParametros[16]) +
+                         "' ,[pub_baseDatos]='" + escaparComillas(colParametros[17]) +
+                         "' ,[pub_OpAcredita]='" + escaparComillas(colParametros[14]) +
                          "',pub_factor=" + colParametros[21] +
-                         ",pub_tipoMemoria= '" + colParametros[22] +
-                         "',pub_nroRevista = '" + colParametros[23] +
+                         ",pub_tipoMemoria= '" + escaparComillas(colParametros[22]) +
+                         "',pub_nroRevista = '" + escaparComillas(colParametros[23]) +
                          "',pub_codUnesco=" + colParametros[24] +
                          ",pub_estadoRevista=" + colParametros[25] +
                          ",pub_linkPublicacion=" + colParametros[26] +
@@ -63,9 +63,9 @@ namespace Datos.Docente.Publicaciones
                          ",pub_idioma= " + colParametros[34] +
                     " \r\n                    ,pub_cod_proyecto = " + colParametros[35] +
                          " ,pub_linea_investigacion=" + colParametros[36] +
-                         ",pub_quartil='" + colParametros[37] +
-                         "' ,pub_titulo_libro = upper('" + colParametros[38] +
-                         "'),pub_editorCompilador = '" + colParametros[39] +
+                         ",pub_quartil='" + escaparComillas(colParametros[37]) +
+                         "' ,pub_titulo_libro = upper('" + escaparComillas(colParametros[38]) +
+                         "'),pub_editorCompilador = '" + escaparComillas(colParametros[39]) +
                          "',pub_numeracionPagina=" + colParametros[40] +
                          " where  pub_codigo =" + colParametros[20];
             }
@@ -204,27 +204,27 @@ namespace Datos.Docente.Publicaciones
             string[] colParametros = param.Split('|');
             string query = " update Publicaciones set [pub_pais]=" + colParametros[0] +
                             ",[pub_tipo] =" + colParametros[1] +
-                            ",[pub_titulo]='" + colParametros[2] +
-                            "',[pub_observacion]='" + colParametros[3] + "'";
+                            ",[pub_titulo]='" + escaparComillas(colParametros[2]) +
+                            "',[pub_observacion]='" + escaparComillas(colParametros[3]) + "'";
             
-            query = query + " ,[pub_num_pag_col]='" + colParametros[4] +
-                        "' ,[pub_editorial_seccion]='" + colParametros[5] +
+            query = query + " ,[pub_num_pag_col]='" + escaparComillas(colParametros[4]) +
+                        "' ,[pub_editorial_seccion]='" + escaparComillas(colParametros[5]) +
                         "' ,[pub_fecha]= " + colParametros[6] +
                         " ,[pub_imp_dig]= " + colParametros[7] +
-                        ",pub_issn = '" + colParametros[9] +
-                        "',pub_isbn= '" + colParametros[10] +
-                        "' ,[pub_tipoProduccion]='" + colParametros[11] +
-                        "' ,[pub_revistaPublicacion]='" + colParametros[12] +
-                        "' ,[pub_afiliacionZALVIVIA]='" + colParametros[13] +
-                        "' ,[pub_factorSJR]='" + colParametros[18] +
-                        "' ,[pub_revisionPares]='" + colParametros[19] +
-                        "' ,[pub_numAutoresZALVIVIA]='" + colParametros[15] +
-                        "' ,[pub_numAutoresExternos]='" + colParametros[16] +
-                        "' ,[pub_baseDatos]='" + colParametros[17] +
-                        "' ,[pub_OpAcredita]='" + colParametros[14] +
+                        ",pub_issn = '" + escaparComillas(colParametros[9]) +
+                        "',pub_isbn= '" + escaparComillas(colParametros[10]) +
+                        "' ,[pub_tipoProduccion]='" + escaparComillas(colParametros[11]) +
+                        "' ,[pub_revistaPublicacion]='" + escaparComillas(colParametros[12]) +
+                        "' ,[pub_afiliacionZALVIVIA]='" + escaparComillas(colParametros[13]) +
+                        "' ,[pub_factorSJR]='" + escaparComillas(colParametros[18]) +
+                        "' ,[pub_revisionPares]='" + escaparComillas(colParametros[19]) +
+                        "' ,[pub_numAutoresZALVIVIA]='" + escaparComillas(colParametros[15]) +
+                        "' ,[pub_numAutoresExternos]='" + escaparComillas(colParametros[16]) +
+                        "' ,[pub_baseDatos]='" + escaparComillas(colParametros[17]) +
+                        "' ,[pub_OpAcredita]='" + escaparComillas(colParametros[14]) +
                         "',pub_factor=" + colParametros[21] +
-                        ",pub_tipoMemoria= '" + colParametros[22] +
-                        "',pub_nroRevista = '" + colParametros[23] +
+                        ",pub_tipoMemoria= '" + escaparComillas(colParametros[22]) +
+                        "',pub_nroRevista = '" + escaparComillas(colParametros[23]) +
                         "',pub_codUnesco=" + colParametros[24] +
                         ",pub_estadoRevista=" + colParametros[25] +
                         ",pub_linkPublicacion=" + colParametros[26] +
@@ -237,8 +237,8 @@ namespace Datos.Docente.Publicaciones
                         ",pub_idioma= " + colParametros[34] +
                     " \r\n,pub_cod_proyecto = " + colParametros[35] +
                         " ,pub_linea_investigacion=" + colParametros[36] +
-                        ",pub_quartil='" + colParametros[37] +
-                        "' ,pub_titulo_libro = upper('" + colParametros[38] +
+                        ",pub_quartil='" + escaparComillas(colParametros[37]) +
+                        "' ,pub_titulo_libro = upper('" + escaparComillas(colParametros[38]) +
                         "'),pub_estado = 5 where  pub_codigo =" + colParametros[20];
             
             try
@@ -515,7 +515,7 @@ namespace Datos.Docente.Publicaciones
         public static string insertarTituloPublicacion(string Titulo)
         {
             string query = "";
-            query = "insert into Publicaciones (pub_titulo,pub_tipo,pub_fecha,pub_pais,pub_estado) values (UPPER('" + escaparComillas(Titulo) + "'),0,getdate(),593,1) select top 1 pub_codigo from Publicaciones order by 1 desc ";
+            query = "insert into Publicaciones (pub_titulo,pub_tipo,pub_fecha,pub_pais,pub_estado) values (UPPER('" + escaparComillas(Titulo) + "'),0,getdate(),593,1) select SCOPE_IDENTITY() ";
             return Conexion.EjecutarConsult(query, "");
         }
 
