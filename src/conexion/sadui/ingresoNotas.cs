@@ -234,7 +234,7 @@ namespace Datos
             {
                 port = "";
             }
-            str = @"Data Source=" + ParametroCrypt("Data", nombre) + port + ";" + (port == "" ? "" : "Network Library=DBMSSOCN;") + "Initial Catalog=" + ParametroCrypt("Base", nombre) + ";";
+            string str = @"Data Source=" + ParametroCrypt("Data", nombre) + port + ";" + (port == "" ? "" : "Network Library=DBMSSOCN;") + "Initial Catalog=" + ParametroCrypt("Base", nombre) + ";";
             string usr;
             try
             {
