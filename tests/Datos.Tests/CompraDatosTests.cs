@@ -25,7 +25,7 @@ namespace Datos.Tests
             new ProductoCarrito { Codigo = "PR2", Cantidad = 1, SubTotal = 30, SubTotalNeto = 30, montoSend = 25, precioStr = "30" }
         };
 
-        // Job 1: register a purchase with its cart lines in one transaction, under a generated ticket.
+        // Register a purchase with its cart lines in one transaction, under a generated ticket.
         [Fact]
         public void RegistrarCompraAndDetalle_registra_compra_y_lineas_y_confirma()
         {
@@ -73,7 +73,7 @@ namespace Datos.Tests
             Assert.Empty(s.Llamadas);
         }
 
-        // Job 2: deposit voucher and validation.
+        // Deposit voucher and validation.
         [Fact]
         public void RegistrarDepositoAndActualizarCompra_registra_el_deposito()
         {
@@ -100,7 +100,7 @@ namespace Datos.Tests
             Assert.Equal("CantidadCompras", s.Ultima("USP_RegistrarLogErrores")["@Metodo"]);
         }
 
-        // Job 3: delete a purchase.
+        // Delete a purchase.
         [Fact]
         public void EliminarCompraCliente_elimina_por_ticket()
         {
@@ -110,7 +110,7 @@ namespace Datos.Tests
             Assert.Equal("T1", s.Ultima("USP_ELIMINARCOMPRACLIENTE")["@IDCOMPRA"]);
         }
 
-        // Job 4: one member's purchases by status.
+        // One member's purchases by status.
         [Fact]
         public void ListaComprasPendientesAprobacionDelCliente_lee_las_compras()
         {
@@ -131,7 +131,7 @@ namespace Datos.Tests
             Assert.Equal("C1", s.Ultima("USP_ListarComprasPendientesAprobacion")["@idcliente"]);
         }
 
-        // Job 5: details of one purchase.
+        // Details of one purchase.
         [Fact]
         public void DatosPuntosYMontosCompra_lee_puntos_y_montos()
         {
@@ -149,7 +149,7 @@ namespace Datos.Tests
             Assert.Equal("T1", s.Ultima("USP_PUNTOSYMONTOCOMPRA")["@TICKET"]);
         }
 
-        // Job 6: back-office reports by date range.
+        // Back-office reports by date range.
         [Fact]
         public void ListaComprasGeneralFiltrado_envia_el_rango_y_lee_las_compras()
         {
@@ -171,7 +171,7 @@ namespace Datos.Tests
             Assert.Equal(new DateTime(2024, 3, 31).ToString("yyyy/MM/dd"), l["@FECHA2"]);
         }
 
-        // Job 7: network commissions and points.
+        // Network commissions and points.
         [Fact]
         public void ActualizarPuntosComisiones_envia_los_puntos()
         {
@@ -186,7 +186,7 @@ namespace Datos.Tests
             Assert.Equal(7, l["@IDP"]);
         }
 
-        // Job 8: promotion points still available.
+        // Promotion points still available.
         [Fact]
         public void PuntosDisponiblesBD_lee_los_puntos()
         {
@@ -197,7 +197,7 @@ namespace Datos.Tests
             Assert.Equal("C1", s.Ultima("USP_PUNTOSDISPONIBLESBD_PROMO")["@IDCLIENTE"]);
         }
 
-        // Job 9: purchase rules (minimum amount).
+        // Purchase rules (minimum amount).
         [Fact]
         public void MontoMinimoCompra_lee_el_minimo_del_paquete()
         {
@@ -213,7 +213,7 @@ namespace Datos.Tests
             Assert.Equal("01", l["@PAIS"]);
         }
 
-        // Job 10: stock of a product; an empty sum counts as "0".
+        // Stock of a product; an empty sum counts as "0".
         [Fact]
         public void CantidadTotalStock_lee_la_suma_y_vacio_es_cero()
         {
@@ -226,7 +226,7 @@ namespace Datos.Tests
             Assert.Equal("0", Dao.cantidadTotalStock("PR1"));
         }
 
-        // Job 11: VisaNet card payments, each order with its products.
+        // VisaNet card payments, each order with its products.
         [Fact]
         public void ListarPedidoXIdPago_lee_el_pedido_con_sus_productos()
         {
@@ -246,7 +246,7 @@ namespace Datos.Tests
             Assert.Equal("PG1", s.Ultima("LISTAPRODUCTOSXIDPAGO")["@IDPAGO"]);
         }
 
-        // Job 12: Tupay payments.
+        // Tupay payments.
         [Fact]
         public void RegistroDatosTupay_envia_los_datos_del_pago()
         {
@@ -264,7 +264,7 @@ namespace Datos.Tests
             Assert.Equal("http://pago", l["@URL"]);
         }
 
-        // Job 13: PagoEfectivo CIP payments.
+        // PagoEfectivo CIP payments.
         [Fact]
         public void RegistroDatosPagoEfectivo_envia_el_cip()
         {
@@ -282,7 +282,7 @@ namespace Datos.Tests
             Assert.Equal("100", l["@CODE_STATUS"]);
         }
 
-        // Job 14: bank collection requests.
+        // Bank collection requests.
         [Fact]
         public void RegistroRequestASBANC_devuelve_el_id_del_registro()
         {
@@ -295,7 +295,7 @@ namespace Datos.Tests
             Assert.Equal("PAGO", l["@TIPO_REQUEST"]);
         }
 
-        // Job 15: client RUC registry.
+        // Client RUC registry.
         [Fact]
         public void ConsultaIdRUC_lee_el_id()
         {
@@ -306,7 +306,7 @@ namespace Datos.Tests
             Assert.Equal("0102", s.Ultima("CONSULTA_IDRUC")["@DOCUMENTO"]);
         }
 
-        // Job 16: member invoices.
+        // Member invoices.
         [Fact]
         public void ListaFacturacionSocios_lee_las_facturas()
         {
@@ -327,7 +327,7 @@ namespace Datos.Tests
             Assert.Equal("C1", s.Ultima("USP_LISTAR_FACTURACION_SOCIOS")["@IDCLIENTE"]);
         }
 
-        // Job 17: delivery data and price, through Dapper on the "TiendaDb" database.
+        // Delivery data and price, through Dapper on the "TiendaDb" database.
         [Fact]
         public void Delivery_por_Dapper_guarda_datos_y_lee_y_actualiza_el_precio()
         {
@@ -356,7 +356,7 @@ namespace Datos.Tests
             Assert.Null(s.Ultima("USP_RegistrarLogErrores"));
         }
 
-        // Job 18: call-center orders.
+        // Call-center orders.
         [Fact]
         public void RegistroDatosPedidoCall_envia_los_datos_de_entrega()
         {
@@ -373,7 +373,7 @@ namespace Datos.Tests
             Assert.Equal("2010", l["@DOC_COMPROBANTE"]);
         }
 
-        // Job 19: purchase batch-task flag.
+        // Purchase batch-task flag.
         [Fact]
         public void EstadoTareaCompras_se_guarda_y_se_lee()
         {

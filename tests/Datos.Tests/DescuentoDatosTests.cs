@@ -6,7 +6,7 @@ namespace Datos.Tests
 {
     public class DescuentoDatosTests
     {
-        // Job 1: assign a package to a client; true only when a row was written.
+        // Assign a package to a client; true only when a row was written.
         [Fact]
         public void RegistrarPacketeCliente_registra_y_dice_si_escribio()
         {

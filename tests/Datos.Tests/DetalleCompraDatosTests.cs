@@ -8,7 +8,7 @@ namespace Datos.Tests
     {
         static DetalleCompraDatos Dao => DetalleCompraDatos.getInstance();
 
-        // Job 1: line items of one purchase.
+        // Line items of one purchase.
         [Fact]
         public void ListaDetalleCompraDelCliente_lee_las_lineas_del_ticket()
         {
@@ -28,7 +28,7 @@ namespace Datos.Tests
             Assert.Equal("T1", s.Ultima("USP_ListarDetalleCompraByTicket")["@ticket"]);
         }
 
-        // Job 2: back-office edit of a purchase, with its fixed list of states.
+        // Back-office edit of a purchase, with its fixed list of states.
         [Fact]
         public void ActualizarCompraDetalle_envia_los_cambios_y_los_estados_son_fijos()
         {
@@ -48,7 +48,7 @@ namespace Datos.Tests
                 Dao.ListadoEstadoDetalle().Select(e => e.descEstado));
         }
 
-        // Job 3: delivery data of a call-center order.
+        // Delivery data of a call-center order.
         [Fact]
         public void ListaDetalleDatosCall_lee_los_datos_de_entrega()
         {
