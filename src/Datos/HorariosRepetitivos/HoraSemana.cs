@@ -139,27 +139,12 @@ namespace Datos
 
         public static Boolean operator != (HoraSemana hs1, HoraSemana hs2)
         {
-            if (ReferenceEquals(hs1, hs2)) return false;
-            if (ReferenceEquals(hs1, null) || ReferenceEquals(hs2, null)) return true;
-            return !(hs1.Semana[1] == hs2.Semana[1] &&
-                hs1.Semana[2] == hs2.Semana[2] &&
-                hs1.Semana[3] == hs2.Semana[3] &&
-                hs1.Semana[4] == hs2.Semana[4] &&
-                hs1.Semana[5] == hs2.Semana[5] &&
-                hs1.Semana[6] == hs2.Semana[6] &&
-                hs1.Semana[7] == hs2.Semana[7]);
+            return !(hs1 == hs2);
         }
 
         public override bool Equals(object obj)
         {
-            if (ReferenceEquals(obj, null)) return false;
-            return (this.Semana[1] == ((HoraSemana)obj).Semana[1] &&
-                this.Semana[2] == ((HoraSemana)obj).Semana[2] &&
-                this.Semana[3] == ((HoraSemana)obj).Semana[3] &&
-                this.Semana[4] == ((HoraSemana)obj).Semana[4] &&
-                this.Semana[5] == ((HoraSemana)obj).Semana[5] &&
-                this.Semana[6] == ((HoraSemana)obj).Semana[6] &&
-                this.Semana[7] == ((HoraSemana)obj).Semana[7]);
+            return this == (HoraSemana)obj;
         }
 
         public override int GetHashCode()
