@@ -503,21 +503,24 @@ namespace Datos
         public static int validarPaseNotasDis(string doc_codigo, string mxpar_codigo)
         {
             string sql = "EXEC sp_NP_validarPaseNotas_Dis @doc_codigo,@mxpar_codigo";
-              return Convert.ToInt16(consultarValor(sql, new SqlParameter("@doc_codigo", doc_codigo), new SqlParameter("@mxpar_codigo", mxpar_codigo)));
+              string valor = consultarValor(sql, new SqlParameter("@doc_codigo", doc_codigo), new SqlParameter("@mxpar_codigo", mxpar_codigo));
+              return valor == "" ? 0 : Convert.ToInt16(valor);
 
         }
 
         public static int validarPaseNotasMLG(string doc_codigo, string mxpar_codigo)
         {
             string sql = "EXEC sp_NP_validarPaseNotas_MLG @doc_codigo,@mxpar_codigo";
-            return Convert.ToInt16(consultarValor(sql, new SqlParameter("@doc_codigo", doc_codigo), new SqlParameter("@mxpar_codigo", mxpar_codigo)));
+            string valor = consultarValor(sql, new SqlParameter("@doc_codigo", doc_codigo), new SqlParameter("@mxpar_codigo", mxpar_codigo));
+            return valor == "" ? 0 : Convert.ToInt16(valor);
 
         }
 
         public static int getCountParcial( string peva_codigo, string mxpar_codigo)
         {
             string sql = @"select  count(*) from parcial_periodo  where mxpar_codigo=@mxpar_codigo  and peva_codigo= @peva_codigo";
-            return Convert.ToInt16(consultarValor(sql, new SqlParameter("@mxpar_codigo", mxpar_codigo), new SqlParameter("@peva_codigo", peva_codigo)));
+            string valor = consultarValor(sql, new SqlParameter("@mxpar_codigo", mxpar_codigo), new SqlParameter("@peva_codigo", peva_codigo));
+            return valor == "" ? 0 : Convert.ToInt16(valor);
 
         }
 

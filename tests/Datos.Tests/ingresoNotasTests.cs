@@ -56,8 +56,12 @@ namespace Datos.Tests
         {
             var s = Servidor.Nuevo();
             s.Responder("[dbo].[sp_NP_validarPaseNotas]").Error(50000, "fallo");
+            s.Responder("EXEC sp_NP_validarPaseNotas_Dis").Error(50000, "fallo");
+            s.Responder("EXEC sp_NP_validarPaseNotas_MLG").Tabla(Ayuda.Tabla(new { Pase = (int?)null }));
 
             Assert.Equal(0, ingresoNotas.validarPaseNotas(15m));
+            Assert.Equal(0, ingresoNotas.validarPaseNotasDis("9", "44"));
+            Assert.Equal(0, ingresoNotas.validarPaseNotasMLG("9", "44"));
             Assert.Equal("0", ingresoNotas.validaHabilitacionRectificacion(44m));
         }
 
